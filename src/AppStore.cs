@@ -1,0 +1,7 @@
+public enum AppStore
+{
+    AppleStore,
+    GooglePlay,
+    AmazonStore,
+    SamsungStore,
+}

@@ -1,0 +1,9 @@
+public enum ArtifactType
+{
+    Sword,
+    Shield,
+    Boots,
+    Sack,
+    Medal,
+    Helm,
+}

@@ -1,0 +1,5 @@
+public enum MagicTarget
+{
+    Allies,
+    Enemies,
+}

@@ -1,0 +1,7 @@
+public enum MoraleGroup
+{
+    Human,
+    Forest,
+    Neutral,
+    Undead,
+}

@@ -1,0 +1,11 @@
+public enum PlayerTitle
+{
+    Knight,
+    Captain,
+    Major,
+    Colonel,
+    Brigadier,
+    General,
+    Marshal,
+    Lord,
+}

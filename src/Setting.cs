@@ -1,0 +1,11 @@
+public enum Setting
+{
+    Sea,
+    Forest,
+    ForestCastle,
+    Desert,
+    DesertCastle,
+    Ice,
+    IceCastle,
+    Crypt
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SpellAttackAnimation : AttackAnimation {
+
+	public Transform castPoint;
+}

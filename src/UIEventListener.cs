@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public interface UIEventListener
+{
+    int order { get; }
+
+    bool Contains(Ray ray);
+
+    bool SetEvent(UITouch touch);
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface UIEventSource
+{
+    void AddListener(UIEventListener listener);
+
+    void RemoveListener(UIEventListener listener);
+}

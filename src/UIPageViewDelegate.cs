@@ -1,0 +1,6 @@
+public interface UIPageViewDelegate
+{
+    int GetElementCount();
+
+    void SetElement(int index, UIElement element);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WorldMapProvider : AObject
+{
+    public virtual int[] GetMap()
+    {
+        return null;
+    }
+}
