@@ -62,7 +62,7 @@ public class DefenceLogic : MonoBehaviour {
 
 	public virtual bool Hit(Strike strike, int creatureCount) {
 		var health = this.hitPoints * creatureCount - this.injury;
-		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physic ? this.physicResist : this.magicResist);
+		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physical ? this.physicResist : this.magicResist);
 		if (strike.attackType == AttackType.Range)
 			damage -= damage * this.rangeResist;
 		health -= damage - damage * ARMOR_RATIO * (this.armor + (this.defence ? 2 : 0));
@@ -104,7 +104,7 @@ public class DefenceLogic : MonoBehaviour {
 	}
 
 	public float GetDamage(Strike strike) {
-		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physic ? this.physicResist : this.magicResist);
+		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physical ? this.physicResist : this.magicResist);
 		damage -= damage * ARMOR_RATIO * (this.armor + (this.defence ? 2 : 0));
 		return damage;
 	}

@@ -132,7 +132,7 @@ public class MagicBattleController : MonoBehaviour {
     if (damageScroll != null) {
       Creature target = GetOptimalDamageTarget();
       if (target != null) {
-        damageScroll.Apply(target, turn, this.magicPower);
+        damageScroll.Apply(target, turn, this.magicPower, false);
         return true;
       }
       return false;
@@ -146,7 +146,7 @@ public class MagicBattleController : MonoBehaviour {
       // (10 + 10) * 0.5 = 10.
       Creature target = GetOptimalHealAlly((healScroll.heal + healScroll.healPerRank * magicPower) * minHealRate);
       if (target != null) {
-        healScroll.Apply(target, turn, this.magicPower);
+        healScroll.Apply(target, turn, this.magicPower, false);
         return true;
       }
       return false;
@@ -159,7 +159,7 @@ public class MagicBattleController : MonoBehaviour {
       if (buffSleep != null) {
         Creature target = GetOptimalSleepTarget();
         if (target != null) {
-          buffScroll.Apply(target, turn, this.magicPower);
+          buffScroll.Apply(target, turn, this.magicPower, false);
           return true;
         }
         return false;
@@ -167,9 +167,9 @@ public class MagicBattleController : MonoBehaviour {
 
       BuffSpeed buffSpeed = buffScroll.buff as BuffSpeed;
       if (buffSpeed != null) {
-        Creature target = buffScroll.target == CastTarget.Friendly ? GetOptimalHasteAlly(buffSpeed) : GetOptimalSlowTarget(buffSpeed);
+        Creature target = buffScroll.target == MagicTarget.Allies ? GetOptimalHasteAlly(buffSpeed) : GetOptimalSlowTarget(buffSpeed);
         if (target != null) {
-          buffScroll.Apply(target, turn, this.magicPower);
+          buffScroll.Apply(target, turn, this.magicPower, false);
           return true;
         }
         return false;
@@ -181,7 +181,7 @@ public class MagicBattleController : MonoBehaviour {
     if (dispelScroll != null) {
       Creature target = GetAllyForDispel();
       if (target != null) {
-        dispelScroll.Apply(target, turn, this.magicPower);
+        dispelScroll.Apply(target, turn, this.magicPower, false);
         return true;
       }
       return false;

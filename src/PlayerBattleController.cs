@@ -487,15 +487,15 @@ public class PlayerBattleController : FactionController {
 	}
 
 	private void HighlightBlocks(bool value){
-		if(creatureBlock != null) creatureBlock.SetType(value ? BattleFieldBlock.Type.Active : BattleFieldBlock.Type.None);
-		for(int i = 0; i < movementBlocks.Count; i++) movementBlocks[i].SetType(value ? BattleFieldBlock.Type.Movement : BattleFieldBlock.Type.None);
-		for(int i = 0; i < targetBlocks.Count; i++) targetBlocks[i].SetType(value ? BattleFieldBlock.Type.Target : BattleFieldBlock.Type.None);
+		if(creatureBlock != null) creatureBlock.SetType(value ? BattleFieldBlock.Type.Cast : BattleFieldBlock.Type.None);
+		for(int i = 0; i < movementBlocks.Count; i++) movementBlocks[i].SetType(value ? BattleFieldBlock.Type.Move : BattleFieldBlock.Type.None);
+		for(int i = 0; i < targetBlocks.Count; i++) targetBlocks[i].SetType(value ? BattleFieldBlock.Type.Attack : BattleFieldBlock.Type.None);
 	}
 
 	private void HighlightCastBlocks(bool value){
 		for(int i = 0; i < castBlocks.Count; i++) castBlocks[i].SetType(
 			value 
-			? (magicScroll.target == MagicTarget.Self) ? BattleFieldBlock.Type.Active : BattleFieldBlock.Type.Target
+			? (magicScroll.target == MagicTarget.Allies) ? BattleFieldBlock.Type.Cast : BattleFieldBlock.Type.Attack
 			: BattleFieldBlock.Type.None);
 	}
 

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AppStoreController : MonoBehaviour {
+	public static void OpenMoreGames() {
+	}
+}

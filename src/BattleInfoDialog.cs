@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BattleInfoDialog : Dialog {
+	public void Show(string text) {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CapitalDialog : Dialog {
+	public void Show(Capital capital) {
+	}
+}

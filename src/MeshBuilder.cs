@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class MeshBuilder {
+	public static Mesh CreatePlaneTree(bool vertical) {
+		return new Mesh();
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RateAppController : MonoBehaviour {
+	public bool Check() {
+		return false;
+	}
+}

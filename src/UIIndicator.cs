@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIIndicator : UIContainer {
+	public void SetState(int index) {
+	}
+}

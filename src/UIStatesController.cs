@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIStatesController : UIController {
+	public void Show(string name) {
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UITouch {
+	public TouchPhase phase;
+	public Ray ray;
+}

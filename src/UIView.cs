@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class UIView : UIElement {
+	public Texture texture { get; set; }
+
+	public float alpha { get; set; }
+}
