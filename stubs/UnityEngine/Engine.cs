@@ -50,7 +50,7 @@ namespace UnityEngine
 
 		private static void Activate(Component c)
 		{
-			if (c.destroyed || !c.gameObject.activeInHierarchy) return;
+			if (!(c is Behaviour) || c.destroyed || !c.gameObject.activeInHierarchy) return;
 			if (c is MonoBehaviour mb && !mb.awoken) { mb.awoken = true; Send(mb, "Awake"); }
 			if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy) Send(b, "OnEnable");
 		}
