@@ -1,9 +1,13 @@
+/*
+ * Base of every UI element: show is a logical flag that leaves the GameObject active, so hidden
+ * elements keep running; depth orders the elements that take touches (see UIManager).
+ */
 using UnityEngine;
 
 public class UIElement : AObject {
 	public int depth;
 
-	private bool visible = true;
+	bool visible = true;
 
 	public Transform uiTransform {
 		get { return goTransform; }

@@ -1,5 +1,7 @@
+/*
+ * A container that groups a screen's elements into one layer.
+ */
 using UnityEngine;
 
-public class UILayer : UIContainer
-{
+public class UILayer : UIContainer {
 }

@@ -1,3 +1,6 @@
+/*
+ * One touch as UIManager hands it to a listener: its phase and the ray through the UI camera.
+ */
 using UnityEngine;
 
 public class UITouch {
