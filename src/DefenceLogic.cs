@@ -48,6 +48,7 @@ public class DefenceLogic : MonoBehaviour {
 	}
 
 	public virtual void Init(int armor, int count) {
+		this.armor += armor;
 	}
 
 	public virtual void StartTurn(Creature creature) {

@@ -255,7 +255,9 @@ namespace UnityEngine
 		{
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-			object value = Activator.CreateInstance(t, true);
+			// Like Unity's deserializer, a class without a parameterless constructor is made without one.
+			object value = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			if (!t.IsGenericType && t.Assembly != typeof(Engine).Assembly) FillSerializedFields(value);
 			return value;
 		}
