@@ -130,6 +130,7 @@ public static class WorldMapScene
 
 		var scenario = Add<GrailScenario>("GrailScenario", null);
 		var grail = scenario.grail = Place<Grail>("Grail", 6, 6);
+		grail.initInWorld = false;
 		grail.points = new[] { grail.goTransform };
 		grail.cameraRenderer = worldMap.renderCamera;
 		grail.modelPrefab = new GameObject("GrailModel");
@@ -173,7 +174,7 @@ public static class WorldMapScene
 		worldMapScreen.mapWorldSize = 20;
 		worldMapScreen.mapViewSize = 200;
 		var grailMap = Screen<GrailMapScreen>("GrailMapScreen");
-		grailMap.puzzle.elements = Enumerable.Range(0, 25).Select(i => Add<UIPuzzleElement>("Piece", grailMap.puzzle.transform)).ToArray();
+		grailMap.puzzle.elements = Enumerable.Range(0, 25).Select(i => BattleScene.Fill(Add<UIPuzzleElement>("Piece", grailMap.puzzle.transform))).ToArray();
 	}
 
 	static AudioClip[] Clips() { return new[] { new AudioClip("a", 1), new AudioClip("b", 1), new AudioClip("c", 1) }; }
