@@ -18,7 +18,7 @@ namespace UnityEngine
 	{
 		private float startTime = -1f;
 		public AudioClip clip;
-		public bool loop, mute;
+		public bool loop;
 		public float pitch = 1f, volume = 1f;
 
 		public bool isPlaying
@@ -68,8 +68,6 @@ namespace UnityEngine
 		public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
 
 		public bool isPlaying { get { return states.Exists(s => s.playing); } }
-
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.playing; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{

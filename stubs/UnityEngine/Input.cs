@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
@@ -26,7 +25,6 @@ namespace UnityEngine
 		public static int touchCount { get { return currentTouches.Length; } }
 		public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
 
-		public static Touch GetTouch(int index) { return currentTouches[index]; }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool GetMouseButton(int button) { return button == 0 && mousePressed; }

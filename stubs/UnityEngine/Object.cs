@@ -42,8 +42,6 @@ namespace UnityEngine
 			else obj.destroyed = true;
 		}
 
-		public static void Destroy(Object obj) { DestroyImmediate(obj); }
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component c ? c.gameObject : target as GameObject;

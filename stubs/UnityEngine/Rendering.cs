@@ -46,8 +46,8 @@ namespace UnityEngine
 		public void SetFloat(string property, float value) { properties[property] = value; }
 		public float GetFloat(string property) { return properties.TryGetValue(property, out object v) ? (float)v : 0f; }
 		public void SetTexture(string property, Texture texture) { properties[property] = texture; }
-		public Texture GetTexture(string property) { return properties.TryGetValue(property, out object v) ? (Texture)v : null; }
 		public void SetTextureOffset(string property, Vector2 offset) { properties[property + ".offset"] = offset; }
+		public Texture GetTexture(string property) { return properties.TryGetValue(property, out object v) ? (Texture)v : null; }
 		public Vector2 GetTextureOffset(string property) { return properties.TryGetValue(property + ".offset", out object v) ? (Vector2)v : Vector2.zero; }
 		public void SetTextureScale(string property, Vector2 scale) { properties[property + ".scale"] = scale; }
 		public Vector2 GetTextureScale(string property) { return properties.TryGetValue(property + ".scale", out object v) ? (Vector2)v : Vector2.one; }
@@ -122,7 +122,6 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 
 	public class TextAsset : Object
@@ -137,7 +136,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public int cullingMask = -1;
-		public float depth;
 		public RenderTexture targetTexture;
 		internal int renderCount;
 
