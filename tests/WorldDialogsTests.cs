@@ -1,9 +1,11 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 using static WorldMapScene;
 
-/// <summary>Recruiting, towns, the capital and attacks on castles and crypts, on the "Map1" scene through taps and the dialogs' buttons.</summary>
+/// <summary>Recruiting, towns, the capital, attacks on castles and crypts, the magic guild and the hero, magic book,
+/// grail map and contract screens, on the "Map1" scene through taps and the dialogs' buttons.</summary>
 public class WorldDialogsTests : EngineTest
 {
 	static Castle castle;
@@ -69,6 +71,76 @@ public class WorldDialogsTests : EngineTest
 		var site = Place<T>(name, x, y);
 		site.obstacle = true;
 		return site;
+	}
+
+	/// <summary>The guild at (4,6) selling Fireball (300) and Heal (100), an artifact of each type, Mordred's contract,
+	/// the hero screen as tab 0 (five troop slots in its sort bar, two artifact buttons, its creature, dismiss and item
+	/// dialogs), the magic book (tab 1) and the contract info (tab 2).</summary>
+	static void Screens()
+	{
+		var magic = Add<MagicController>("MagicController", null);
+		magic.scrolls = new[] { Scroll("Fireball", 300), Scroll("Heal", 100) };
+		Site<MagicGuild>("Guild", 4, 6).scrolls = magic.scrolls;
+		var guild = hud.magicGuildDialog;
+		guild.spellViews = magic.scrolls.Select(s => BattleScene.Fill(Add<UISpellView>("Spell", guild.view.transform))).ToArray();
+		guild.spellButtons.AddRange(Buttons<UIButtonView>(guild.view.transform));
+		Add<ArtifactManager>("Artifacts", null).artifacts = ((ArtifactType[])Enum.GetValues(typeof(ArtifactType))).Select(type => {
+			var artifact = Add<Artifact>(type.ToString(), null);
+			artifact.type = type;
+			artifact.longDescription = type + " of legend";
+			return artifact;
+		}).ToArray();
+		var contract = Add<Contract>("Mordred", null);
+		contract.person = "Mordred";
+		contract.reward = 200;
+		Popup<CreatureInfoDialog>();
+		Popup<CreatureDismissDialog>();
+		Popup<ItemInfoDialog>().planeNineEditor = Find<ItemInfoDialog>().gameObject.AddComponent<PlaneNineEditor>();
+		var hero = Screen<HeroInfoScreen>("HeroInfoScreen");
+		hero.sortBar.position = new Vector3(0, 100, 0);
+		hero.sortBar.size = new Vector2(500, 100);
+		for (int i = 0; i < 5; i++) {
+			var slot = BattleScene.Fill(Add<CreatureInfo>("Slot" + i, hero.sortBar.transform, new Vector3(-200 + i * 100, 100, 0)));
+			slot.size = new Vector2(80, 80);
+			slot.animationSpeed = 1000;
+			hero.sortBar.slots.Add(slot);
+		}
+		hero.artifactButtons.AddRange(Buttons<UIArtifactButtonView>(hero.view.transform));
+		var book = Screen<MagicInfoScreen>("MagicInfoScreen");
+		book.pageView = BattleScene.Fill(Add<UIPageView>("Pages", book.transform));
+		book.pageView.buttons.AddRange(Buttons<UIScrollButtonView>(book.pageView.transform));
+		var info = Screen<ContractInfoScreen>("ContractInfoScreen");
+		foreach (var state in new[] { "Empty", "Contract" }) Add<UIText>(state, info.indicator.transform);
+	}
+
+	static MagicScroll Scroll(string name, int price)
+	{
+		var scroll = Add<MagicScroll>(name, null);
+		scroll.price = price;
+		scroll.description = name + " spell";
+		return scroll;
+	}
+
+	static T Find<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+	/// <summary>A dialog that its screen shows and hides itself (not a state), hidden at first.</summary>
+	static T Popup<T>() where T : Dialog
+	{
+		var dialog = Add<T>(typeof(T).Name, null);
+		dialog.view = dialog.gameObject.AddComponent<UILayer>();
+		BattleScene.Fill(dialog).show = false;
+		return dialog;
+	}
+
+	/// <summary>Two buttons in a row at y -100, each with a filled view of type V.</summary>
+	static UIButton[] Buttons<V>(Transform parent) where V : UIButtonView
+	{
+		return new[] { 0, 1 }.Select(i => {
+			var button = Add<UIButton>("Button" + i, parent, new Vector3(-200 + i * 100, -100, 0));
+			button.size = new Vector2(80, 40);
+			button.view = BattleScene.Fill(button.gameObject.AddComponent<V>());
+			return button;
+		}).ToArray();
 	}
 
 	/// <summary>Sets a path to block (x, y), walks it and waits until the hero stands.</summary>
@@ -140,19 +212,19 @@ public class WorldDialogsTests : EngineTest
 		Assert.NotEqual(0, player.grailMap);
 	}
 
-	static bool Page(int i) { return hud.capitalDialog.type.transform.GetChild(i).GetComponent<UIText>().show; }
+	static bool Shown(UIIndicator indicator, int i) { return indicator.transform.GetChild(i).GetComponent<UIText>().show; }
 
 	[Fact]
 	public void J21_TheBriefingIsShownOnceThenTheCapitalGreetsVisits()
 	{
 		var player = Load(Setup, intro: false);
-		Assert.True(hud.capitalDialog.show && Page(0) && !Page(1));
+		Assert.True(hud.capitalDialog.show && Shown(hud.capitalDialog.type, 0) && !Shown(hud.capitalDialog.type, 1));
 		Taps.Click(hud.capitalDialog.doneButton);
 		Assert.False(hud.capitalDialog.show);
 		Assert.True(player.intro);
 
 		Walk(0, 0);
-		Assert.True(hud.capitalDialog.show && Page(1) && !Page(0));
+		Assert.True(hud.capitalDialog.show && Shown(hud.capitalDialog.type, 1) && !Shown(hud.capitalDialog.type, 0));
 		Taps.Escape();
 		Assert.False(hud.capitalDialog.show);
 	}
@@ -222,5 +294,100 @@ public class WorldDialogsTests : EngineTest
 		Assert.Equal(100, player.money);
 		Taps.Click(dialog.exitButton);
 		Assert.False(dialog.show);
+	}
+
+	[Fact]
+	public void J20_J27_ScrollsBoughtInTheGuildWhileMoneyLastsFillTheMagicBook()
+	{
+		var player = Load(Screens);
+		var dialog = hud.magicGuildDialog;
+		Walk(4, 6);
+		Assert.True(dialog.show);
+		Assert.Equal("Heal", dialog.spellViews[1].titleLabel.text);
+		Taps.Click(dialog.spellButtons[0]);
+		Taps.Click(dialog.spellButtons[1]);
+		Taps.Click(dialog.spellButtons[1]);
+		Assert.Equal(0, player.money);
+		Assert.Equal("2", dialog.spellViews[1].countLabel.text);
+		Assert.True(dialog.spellButtons[0].disable && dialog.spellButtons[1].disable);
+		Taps.Click(dialog.doneButton);
+		Assert.False(dialog.show);
+
+		Taps.Click(hud.playerStatusBar.tabButtons[1]);
+		var book = ScreenController.Find<MagicInfoScreen>();
+		var views = book.pageView.buttons.Select(b => (UIScrollButtonView)b.view).ToArray();
+		Assert.Equal(new[] { "Fireball", "1", "Heal", "2" }, new[] { views[0].titleLabel.text, views[0].countLabel.text, views[1].titleLabel.text, views[1].countLabel.text });
+		Taps.Click(book.pageView.buttons[1]);
+		var item = Find<ItemInfoDialog>();
+		Assert.Equal("Heal spell", item.textLabel.text);
+		Taps.Escape();
+		Assert.True(book.view.show && !item.show);
+		Taps.Escape();
+		Assert.False(book.view.show);
+	}
+
+	[Fact]
+	public void J27_TheGrailMapShowsFoundPiecesAndContractInfoTheOpenContractOnly()
+	{
+		PlayerPrefs.SetInt("player.0.grail", 5);
+		PlayerPrefs.SetString("player.0.contract", "Mordred");
+		Load(Screens);
+		Taps.Click(hud.playerStatusBar.tabButtons[4]);
+		var pieces = ScreenController.Find<GrailMapScreen>().puzzle.elements.Select(e => e.meshRenderer.enabled).ToArray();
+		Assert.Equal(new[] { false, true, false, true }, pieces.Take(4));
+		Taps.Click(ScreenController.Find<GrailMapScreen>().doneButton);
+
+		var info = ScreenController.Find<ContractInfoScreen>();
+		Taps.Click(hud.playerStatusBar.tabButtons[2]);
+		Assert.True(Shown(info.indicator, 1) && !Shown(info.indicator, 0));
+		Assert.Equal("Mordred", info.personLabel.text);
+		Assert.Equal("200", info.rewardLabel.text);
+		Taps.Click(info.doneButton);
+		Contract.Find("Mordred").completed = true;
+		Taps.Click(hud.playerStatusBar.tabButtons[2]);
+		Assert.True(Shown(info.indicator, 0) && !Shown(info.indicator, 1));
+	}
+
+	[Fact]
+	public void J26_TheHeroScreenReordersByDragShowsAndDismissesTroopsButNotTheLastAndTellsIncomeRankAndArtifacts()
+	{
+		PlayerPrefs.SetString("player.0.army", "0:20;1:10");
+		var player = Load(Screens);
+		player.exp = 200;
+		player.AddArtifact(ArtifactType.Sack);
+		Taps.Tap(At(2, 2));
+		var screen = ScreenController.Find<HeroInfoScreen>();
+		Assert.True(screen.view.show);
+		Assert.Equal(new[] { "Captain", "Rank 2 (Exp 200/500)", "250", "-50", "200" },
+			new[] { screen.titleLabel.text, screen.expLabel.text, screen.salaryLabel.text, screen.armyLabel.text, screen.profitLabel.text });
+
+		var slots = screen.sortBar.slots.ToArray();
+		var camera = UIManager.current.uiCamera;
+		var second = slots[1].position;
+		EngineHost.SetMouse(camera.WorldToScreenPoint(slots[0].position), true);
+		EngineHost.Frame();
+		EngineHost.SetMouse(camera.WorldToScreenPoint(second), true);
+		EngineHost.Frame();
+		EngineHost.SetMouse(camera.WorldToScreenPoint(second), false);
+		EngineHost.Frames(10);
+		Assert.Equal(new[] { 1, 0 }, player.army.troops.Take(2).Select(t => t.type));
+		Assert.Equal(second, slots[0].position);
+
+		Taps.Click(slots[1]);
+		var info = Find<CreatureInfoDialog>();
+		Assert.Equal("Archer", info.titleLabel.text);
+		Taps.Click(info.dismissButton);
+		Taps.Click(Find<CreatureDismissDialog>().confirmButton);
+		Assert.Equal(0, player.army.troops[0].count);
+		Assert.Equal("", ((CreatureInfo)screen.sortBar.slots[0]).countLabel.text);
+		Assert.Equal("-20", screen.armyLabel.text);
+		Taps.Click(slots[0]);
+		Assert.Equal("Peasant", info.titleLabel.text);
+		Assert.True(info.dismissButton.disable);
+		Taps.Escape();
+
+		Assert.True(screen.artifactButtons[1].disable);
+		Taps.Click(screen.artifactButtons[0]);
+		Assert.Equal(new[] { "Sack", "Sack of legend" }, new[] { Find<ItemInfoDialog>().titleLabel.text, Find<ItemInfoDialog>().textLabel.text });
 	}
 }
