@@ -154,7 +154,7 @@ public static class WorldMapScene
 
 		var tipsController = Add<TipsController>("Tips", null);
 		var barrackTip = Add<BarrackTip>("BarrackTip", tipsController.transform);
-		barrackTip.arrow = Add<Pointer>("Arrow", prefabs);
+		barrackTip.arrow = BattleScene.Fill(Add<Pointer>("Arrow", prefabs));
 		tipsController.tips.AddRange(new TipController[] { Add<PathTip>("PathTip", tipsController.transform), Add<MoveTip>("MoveTip", tipsController.transform), barrackTip, Add<SpyglassTip>("SpyglassTip", tipsController.transform) });
 
 		var music = Add<BackgroundSoundManager>("Music", null);
