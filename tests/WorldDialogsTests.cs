@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static WorldMapScene;
+using static SceneKit;
 
 /// <summary>Recruiting, towns, the capital, attacks on castles and crypts, the magic guild and the hero, magic book,
 /// grail map and contract screens, on the "Map1" scene through taps and the dialogs' buttons.</summary>
@@ -47,8 +48,7 @@ public class WorldDialogsTests : EngineTest
 		dialog.contractScreen = Tab<ContractScreen>(dialog, pages);
 		Tab<SiegeShopScreen>(dialog, pages).catapult = Add<Catapult>("Catapult", prefabs);
 		var attack = hud.attackDialog;
-		attack.creatureInfos = Enumerable.Range(0, 5).Select(i => BattleScene.Fill(Add<CreatureInfo>("Troop" + i, attack.view.transform))).ToArray();
-		foreach (var page in new[] { "Briefing", "Visit" }) BattleScene.Fill(Add<UIText>(page, hud.capitalDialog.type.transform));
+		attack.creatureInfos = Enumerable.Range(0, 5).Select(i => SceneKit.Fill(Add<CreatureInfo>("Troop" + i, attack.view.transform))).ToArray();
 	}
 
 	/// <summary>A town tab: its screen on a layer of the dialog's pages, and its tab button.</summary>
@@ -63,7 +63,7 @@ public class WorldDialogsTests : EngineTest
 		tab.size = new Vector2(50, 40);
 		dialog.tabButtons.Add(tab);
 		dialog.controllers = dialog.controllers.Concat(new ScreenController[] { screen }).ToArray();
-		return BattleScene.Fill(screen);
+		return SceneKit.Fill(screen);
 	}
 
 	static T Site<T>(string name, int x, int y) where T : InteractiveElement
@@ -82,7 +82,7 @@ public class WorldDialogsTests : EngineTest
 		magic.scrolls = new[] { Scroll("Fireball", 300), Scroll("Heal", 100) };
 		Site<MagicGuild>("Guild", 4, 6).scrolls = magic.scrolls;
 		var guild = hud.magicGuildDialog;
-		guild.spellViews = magic.scrolls.Select(s => BattleScene.Fill(Add<UISpellView>("Spell", guild.view.transform))).ToArray();
+		guild.spellViews = magic.scrolls.Select(s => SceneKit.Fill(Add<UISpellView>("Spell", guild.view.transform))).ToArray();
 		guild.spellButtons.AddRange(Buttons<UIButtonView>(guild.view.transform));
 		Add<ArtifactManager>("Artifacts", null).artifacts = ((ArtifactType[])Enum.GetValues(typeof(ArtifactType))).Select(type => {
 			var artifact = Add<Artifact>(type.ToString(), null);
@@ -100,17 +100,16 @@ public class WorldDialogsTests : EngineTest
 		hero.sortBar.position = new Vector3(0, 100, 0);
 		hero.sortBar.size = new Vector2(500, 100);
 		for (int i = 0; i < 5; i++) {
-			var slot = BattleScene.Fill(Add<CreatureInfo>("Slot" + i, hero.sortBar.transform, new Vector3(-200 + i * 100, 100, 0)));
+			var slot = SceneKit.Fill(Add<CreatureInfo>("Slot" + i, hero.sortBar.transform, new Vector3(-200 + i * 100, 100, 0)));
 			slot.size = new Vector2(80, 80);
 			slot.animationSpeed = 1000;
 			hero.sortBar.slots.Add(slot);
 		}
 		hero.artifactButtons.AddRange(Buttons<UIArtifactButtonView>(hero.view.transform));
 		var book = Screen<MagicInfoScreen>("MagicInfoScreen");
-		book.pageView = BattleScene.Fill(Add<UIPageView>("Pages", book.transform));
+		book.pageView = SceneKit.Fill(Add<UIPageView>("Pages", book.transform));
 		book.pageView.buttons.AddRange(Buttons<UIScrollButtonView>(book.pageView.transform));
 		var info = Screen<ContractInfoScreen>("ContractInfoScreen");
-		foreach (var state in new[] { "Empty", "Contract" }) Add<UIText>(state, info.indicator.transform);
 	}
 
 	static MagicScroll Scroll(string name, int price)
@@ -128,7 +127,7 @@ public class WorldDialogsTests : EngineTest
 	{
 		var dialog = Add<T>(typeof(T).Name, null);
 		dialog.view = dialog.gameObject.AddComponent<UILayer>();
-		BattleScene.Fill(dialog).show = false;
+		SceneKit.Fill(dialog).show = false;
 		return dialog;
 	}
 
@@ -138,7 +137,7 @@ public class WorldDialogsTests : EngineTest
 		return new[] { 0, 1 }.Select(i => {
 			var button = Add<UIButton>("Button" + i, parent, new Vector3(-200 + i * 100, -100, 0));
 			button.size = new Vector2(80, 40);
-			button.view = BattleScene.Fill(button.gameObject.AddComponent<V>());
+			button.view = SceneKit.Fill(button.gameObject.AddComponent<V>());
 			return button;
 		}).ToArray();
 	}
@@ -212,7 +211,7 @@ public class WorldDialogsTests : EngineTest
 		Assert.NotEqual(0, player.grailMap);
 	}
 
-	static bool Shown(UIIndicator indicator, int i) { return indicator.transform.GetChild(i).GetComponent<UIText>().show; }
+	static bool Shown(UIIndicator indicator, int i) { return indicator.transform.GetChild(i).GetComponent<UIView>().show; }
 
 	[Fact]
 	public void J21_TheBriefingIsShownOnceThenTheCapitalGreetsVisits()

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static WorldMapScene;
+using static SceneKit;
 
 /// <summary>Exploring the world map ("Map1"): fog and landscape, pick-ups, ships, the spyglass and the tutorial tips.</summary>
 public class WorldExplorationTests : EngineTest
@@ -115,7 +116,7 @@ public class WorldExplorationTests : EngineTest
 			Place<Town>("Camelot", 5, 5).obstacle = true;
 			Place<Castle>("Avalon", 6, 3).obstacle = true;
 			var info = hud.infoDialog;
-			info.creatureInfos = Enumerable.Range(0, 5).Select(i => BattleScene.Fill(Add<CreatureInfo>("Troop" + i, info.view.transform))).ToArray();
+			info.creatureInfos = Enumerable.Range(0, 5).Select(i => SceneKit.Fill(Add<CreatureInfo>("Troop" + i, info.view.transform))).ToArray();
 		});
 		var dialog = hud.infoDialog;
 		Taps.Click(hud.infoButton);

@@ -10,7 +10,7 @@ public class WorldGenerationTests : EngineTest
 	{
 		Transform prefabs = WorldMapScene.prefabs;
 		var barracks = new System.Collections.Generic.List<Barrack>();
-		TileBuilder builder = WorldMapScene.Add<TileBuilder>("TileBuilder", null);
+		TileBuilder builder = SceneKit.Add<TileBuilder>("TileBuilder", null);
 		builder.world = World.Find();
 		builder.maxRange = 12;
 		builder.castleDifficulty.minLevel = 1;
@@ -21,7 +21,7 @@ public class WorldGenerationTests : EngineTest
 		foreach (Creature creature in CreatureResource.Find().creatures.Take(2))
 		{
 			builder.population = builder.population.Append(new TileBuilder.Population { creature = creature, rate = 1, startPopulation = 5 }).ToArray();
-			Barrack barrack = WorldMapScene.Add<Barrack>(creature.name + "Barrack", prefabs);
+			Barrack barrack = SceneKit.Add<Barrack>(creature.name + "Barrack", prefabs);
 			barrack.creature = creature;
 			barracks.Add(barrack);
 		}
@@ -34,15 +34,15 @@ public class WorldGenerationTests : EngineTest
 
 	static Tile Tile(string id, int kind, System.Collections.Generic.List<Barrack> barracks)
 	{
-		Tile tile = WorldMapScene.Add<Tile>(id, null);
+		Tile tile = SceneKit.Add<Tile>(id, null);
 		tile.id = id;
 		tile.cols = 3;
 		tile.rows = 2;
 		tile.map = Enumerable.Repeat(1, 6).ToArray();
 		Vector3 at = WorldMapScene.At(1, 1);
-		if (kind == 0) WorldMapScene.Add<Town>("Town", tile.goTransform, at);
-		else if (kind == 1) BattleScene.Fill(WorldMapScene.Add<Castle>("Castle", tile.goTransform, at));
-		else WorldMapScene.Add<BarrackPoint>("BarrackPoint", tile.goTransform, at);
+		if (kind == 0) SceneKit.Add<Town>("Town", tile.goTransform, at);
+		else if (kind == 1) SceneKit.Fill(SceneKit.Add<Castle>("Castle", tile.goTransform, at));
+		else SceneKit.Add<BarrackPoint>("BarrackPoint", tile.goTransform, at);
 		tile.barracksPrefabs = barracks;
 		EditorCommandsTests.Menu(tile, "Gather Elements");
 		tile.parent = WorldMapScene.prefabs;

@@ -110,7 +110,7 @@ public class WorldMapTests : EngineTest
 		PlayerPrefs.SetInt("player.0.enemy.gang1.defeated", 1);
 		new Enemy("gang1", Enemy.Type.Gang, "player.0.gang.gang1.army").Save("player.0.enemy");
 		var player = WorldMapScene.Load(() => {
-			var spawner = WorldMapScene.Add<GangSpawner>("Spawner", null, WorldMapScene.At(6, 2));
+			var spawner = SceneKit.Add<GangSpawner>("Spawner", null, WorldMapScene.At(6, 2));
 			spawner.id = "gang1";
 			spawner.reward = 300;
 			spawner.gangPrefab = WorldMapScene.gangPrefab;

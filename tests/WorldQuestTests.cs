@@ -25,7 +25,7 @@ public class WorldQuestTests : EngineTest
 
 	static void Spawner(string id, int x, int y, float range)
 	{
-		var spawner = WorldMapScene.Add<GangSpawner>(id, null, WorldMapScene.At(x, y));
+		var spawner = SceneKit.Add<GangSpawner>(id, null, WorldMapScene.At(x, y));
 		spawner.id = id;
 		spawner.spawnRange = range;
 		spawner.gangPrefab = WorldMapScene.gangPrefab;
@@ -138,7 +138,7 @@ public class WorldQuestTests : EngineTest
 		WorldMapScene.Load(() => {
 			var piece = WorldMapScene.Place<MapPiece>("Piece1", 4, 2);
 			piece.obstacle = true;
-			piece.model = WorldMapScene.Add<AObject>("Model", piece.transform);
+			piece.model = SceneKit.Add<AObject>("Model", piece.transform);
 		});
 		var hud = WorldMapScene.hud;
 		var grailMap = ScreenController.Find<GrailMapScreen>();

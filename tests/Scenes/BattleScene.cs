@@ -7,15 +7,14 @@
  */
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using static SceneKit;
 using Object = UnityEngine.Object;
 
 public static class BattleScene
 {
 	public const string GANG_ARMY = "gang.army";
 	static readonly int[] spawnRows = { 2, 1, 3, 0, 4 };
-	static int buttons;
 
 	/// <summary>Saves the player's army (after setup) and the enemy as the map does, then loads "Battle".</summary>
 	public static Player Load(string enemyArmy, Action<Player> setup = null, Enemy.Type type = Enemy.Type.Gang, int magic = 0, int setting = 1, bool tips = true)
@@ -34,7 +33,7 @@ public static class BattleScene
 
 	static void Build()
 	{
-		buttons = 0;
+		SceneKit.Begin();
 		var ui = Add<UIStatesController>("UI", null);
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
@@ -94,10 +93,7 @@ public static class BattleScene
 			Scroll<DispelMagicScroll>("Dispel", MagicTarget.Allies, s => s.effect = effect),
 		};
 
-		var uiCamera = Add<Camera>("UICamera", ui.transform, new Vector3(0, 0, -10));
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = 384;
-		Add<UIManager>("UIManager", ui.transform).uiCamera = uiCamera;
+		AddUIManager(ui.transform);
 		var hud = State<BattleHUD>(ui);
 		hud.gameObjectController = Add<UIGameObjectController>("GameObjectController", ui.transform);
 		hud.magicButton.view = Fill(Add<UIMagicButtonView>("MagicView", hud.transform));
@@ -203,58 +199,4 @@ public static class BattleScene
 		return buff;
 	}
 
-	static T State<T>(UIStatesController root) where T : UIController
-	{
-		var state = Add<T>(typeof(T).Name, root.transform);
-		state.rootControler = root;
-		state.view = state.gameObject.AddComponent<UIContainer>();
-		return Fill(state);
-	}
-
-	static UIButton Button(string name, Transform parent, UIButtonView view)
-	{
-		var button = Add<UIButton>(name, parent);
-		button.view = view;
-		button.size = new Vector2(40, 40);
-		button.position = new Vector3(buttons % 20 * 48 - 456, -340 + buttons++ / 20 * 48, 0);
-		return button;
-	}
-
-	static readonly Type[] filled = { typeof(UIElement), typeof(UIButtonView), typeof(UITextRenderer), typeof(Renderer), typeof(MeshFilter), typeof(Animation), typeof(AudioSource), typeof(UnitAnimation), typeof(CreatureInfoBar), typeof(Sprite), typeof(Transform) };
-
-	/// <summary>Fills the component's unset UI, view and asset fields with fresh child objects, as a scene holds them.</summary>
-	public static T Fill<T>(T target) where T : Component
-	{
-		foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			Type type = f.FieldType;
-			if (type.IsArray && Asset(type.GetElementType()) && ((Array)f.GetValue(target)).Length == 0)
-			{
-				Array one = Array.CreateInstance(type.GetElementType(), 1);
-				one.SetValue(NewAsset(type.GetElementType()), 0);
-				f.SetValue(target, one);
-			}
-			if (f.GetValue(target) as Object != null) continue;
-			if (Asset(type)) f.SetValue(target, NewAsset(type));
-			else if (type == typeof(UIButton)) f.SetValue(target, Button(f.Name, target.transform, Add<UIButtonView>("View", target.transform)));
-			else if (filled.Any(t => t.IsAssignableFrom(type)))
-			{
-				Component component = Add<Transform>(f.Name, target.transform);
-				if (type != typeof(Transform)) component = (Component)component.gameObject.AddComponent(type == typeof(Renderer) ? typeof(MeshRenderer) : type);
-				if (component is UIElement && component.GetComponent<Renderer>() == null) component.gameObject.AddComponent<MeshRenderer>();
-				f.SetValue(target, component is Transform ? component : Fill(component));
-			}
-		}
-		return target;
-	}
-
-	static bool Asset(Type type)
-	{
-		return type == typeof(AnimationClip) || type == typeof(AudioClip) || type == typeof(Material) || type == typeof(Texture) || type == typeof(Mesh);
-	}
-
-	static Object NewAsset(Type type)
-	{
-		return type == typeof(AudioClip) ? new AudioClip("clip", 0.2f) : (Object)Activator.CreateInstance(type);
-	}
 }

@@ -9,12 +9,12 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static SceneKit;
 using Object = UnityEngine.Object;
 
 public static class MainMenuScene
 {
 	public const string NAME = "MainMenu";
-	static int buttons;
 
 	public static void Register() { EngineHost.RegisterScene(NAME, Build); }
 
@@ -29,25 +29,20 @@ public static class MainMenuScene
 
 	static void Build()
 	{
-		buttons = 0;
-		var uiCamera = Add<Camera>("UICamera", null);
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = 384;
-		uiCamera.transform.position = new Vector3(0, 0, -10);
-		Add<UIManager>("UIManager", null).uiCamera = uiCamera;
+		Begin();
+		AddUIManager(null);
 
 		var states = Add<UIStatesController>("States", null);
 		var menu = State<MainMenu>("MainMenu", states);
-		menu.soundButton = Button("soundButton", menu.view.transform);
-		menu.soundButton.view = (UIToggleButtonView)Fill(menu.soundButton.gameObject.AddComponent<UIToggleButtonView>(), null);
+		menu.soundButton = Button("soundButton", menu.transform, Fill(Add<UIToggleButtonView>("View", menu.transform)));
 		menu.difficultyDialog = State<DifficultyDialog>("DifficultyDialog", states);
-		menu.difficultyDialog.buttons.AddRange(new[] { "Easy", "Normal", "Hard" }.Select(n => Button(n, menu.difficultyDialog.view.transform)));
+		menu.difficultyDialog.buttons.AddRange(new[] { "Easy", "Normal", "Hard" }.Select(n => Button(n, menu.difficultyDialog.transform, null)));
 		menu.highscores = State<Highscores>("HighscoresDialog", states, 3);
 		menu.achievementsDialog = State<AchievementsDialog>("AchievementsDialog", states, 3);
 		menu.rateDialog = State<RateDialog>("RateDialog", states);
 		menu.quitDialog = State<ConfirmDialog>("QuitDialog", states);
 		menu.rateAppController = Add<RateAppController>("RateAppController", null);
-		Fill(menu, menu.view.transform);
+		Fill(menu);
 
 		var achievements = Add<AchievementsController>("AchievementsController", null);
 		var army = Add<ArmyAchievement>("ArmyAchievement", achievements.transform);
@@ -80,51 +75,19 @@ public static class MainMenuScene
 		ui.dialogs = Object.FindObjectsOfType(typeof(Dialog)).Cast<Dialog>().ToArray();
 	}
 
-	/// <summary>A state of the controller with a layer as its view, its UI fields filled under the view.</summary>
+	/// <summary>A state of the controller, its view a layer on the same object, its UI fields (and rows) filled.</summary>
 	static T State<T>(string name, UIStatesController states, int rows = 0) where T : UIController
 	{
 		var state = Add<T>(name, states.transform);
 		state.rootControler = states;
-		state.view = Add<UILayer>("View", state.transform);
+		state.view = state.gameObject.AddComponent<UILayer>();
 		FieldInfo field = typeof(T).GetField("rows");
 		if (field != null)
 		{
 			Array array = Array.CreateInstance(field.FieldType.GetElementType(), rows);
-			for (int i = 0; i < rows; i++) array.SetValue(Fill(Add(field.FieldType.GetElementType(), "Row" + i, state.view.transform), null), i);
+			for (int i = 0; i < rows; i++) array.SetValue(Fill(Add(field.FieldType.GetElementType(), "Row" + i, state.transform)), i);
 			field.SetValue(state, array);
 		}
-		if (typeof(T) != typeof(MainMenu)) Fill(state, state.view.transform);
-		return state;
-	}
-
-	static UIButton Button(string name, Transform parent)
-	{
-		var button = Add<UIButton>(name, parent);
-		button.position = new Vector3(-450 + buttons % 10 * 100, 330 - buttons / 10 * 60, 0);
-		button.size = new Vector2(90, 50);
-		buttons++;
-		return button;
-	}
-
-	/// <summary>Fills the target's unset UI element fields with fresh children (under parent, else the target); an indicator gets two states.</summary>
-	static Component Fill(Component target, Transform parent)
-	{
-		parent = parent ?? target.transform;
-		foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-		{
-			if (f.GetValue(target) as Object != null || !typeof(UIElement).IsAssignableFrom(f.FieldType)) continue;
-			f.SetValue(target, f.FieldType == typeof(UIButton) ? Button(f.Name, parent) : Fill(Add(f.FieldType, f.Name, parent), null));
-		}
-		if (target is UIIndicator) { Add<UIView>("Off", target.transform); Add<UIView>("On", target.transform); }
-		return target;
-	}
-
-	static T Add<T>(string name, Transform parent) where T : Component { return (T)Add(typeof(T), name, parent); }
-
-	static Component Add(Type type, string name, Transform parent)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		return go.AddComponent(type);
+		return typeof(T) == typeof(MainMenu) ? state : Fill(state);
 	}
 }

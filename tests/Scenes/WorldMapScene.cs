@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using static SceneKit;
 using Object = UnityEngine.Object;
 
 public static class WorldMapScene
@@ -51,19 +52,16 @@ public static class WorldMapScene
 		var element = Add<T>(name, parent, At(x, y));
 		element.id = name;
 		element.initInWorld = true;
-		return (T)BattleScene.Fill(element);
+		return (T)Fill(element);
 	}
 
 	static void Build()
 	{
-		typeof(BattleScene).GetField("buttons", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		Begin();
 		prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
 		Add<SceneResources>("SceneResources", null);
-		var uiCamera = Add<Camera>("UICamera", null, new Vector3(0, 0, -10));
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = 384;
-		Add<UIManager>("UIManager", null).uiCamera = uiCamera;
+		AddUIManager(null);
 		var states = Add<UIStatesController>("UI", null);
 		hud = Add<HUD>("HUD", states.transform);
 		hud.rootControler = states;
@@ -103,8 +101,8 @@ public static class WorldMapScene
 		fog.rows = ROWS;
 		fog.fogRange = 3;
 		fog.vision = 3;
-		fog.fogParticle = BattleScene.Fill(Add<FogParticle>("Fog", prefabs));
-		var worldMap = BattleScene.Fill(Add<WorldMap>("WorldMap", null));
+		fog.fogParticle = Fill(Add<FogParticle>("Fog", prefabs));
+		var worldMap = Fill(Add<WorldMap>("WorldMap", null));
 		worldMap.renderCamera = Add<Camera>("MapCamera", worldMap.goTransform);
 
 		var heroes = Add<HeroController>("HeroController", null);
@@ -113,7 +111,7 @@ public static class WorldMapScene
 		heroes.cursor.segments = 2;
 		heroes.heroPrefab = Add<Hero>("Hero", prefabs);
 		heroes.heroPrefab.movement = Mover(heroes.heroPrefab, global::Movement.Type.Land, false);
-		heroes.heroPrefab.view = BattleScene.Fill(heroes.heroPrefab.gameObject.AddComponent<HeroView>());
+		heroes.heroPrefab.view = Fill(heroes.heroPrefab.gameObject.AddComponent<HeroView>());
 		heroes.heroPrefab.view.movement = heroes.heroPrefab.movement;
 		heroes.shipPrefab = Place<Ship>("Ship", 0, 0, prefabs);
 		heroes.shipPrefab.movement = Mover(heroes.shipPrefab, global::Movement.Type.Sea, true);
@@ -144,7 +142,7 @@ public static class WorldMapScene
 		Add<ArmyGenerator>("ArmyGenerator", null);
 		gangPrefab = Place<Gang>("Gang", 0, 0, prefabs);
 		gangPrefab.movement = Mover(gangPrefab, global::Movement.Type.Land, true);
-		gangPrefab.view = BattleScene.Fill(gangPrefab.gameObject.AddComponent<GangView>());
+		gangPrefab.view = Fill(gangPrefab.gameObject.AddComponent<GangView>());
 		gangPrefab.view.movement = gangPrefab.movement;
 		gangPrefab.view.moveClips = Clips();
 		gangPrefab.dynamic = true;
@@ -154,7 +152,7 @@ public static class WorldMapScene
 
 		var tipsController = Add<TipsController>("Tips", null);
 		var barrackTip = Add<BarrackTip>("BarrackTip", tipsController.transform);
-		barrackTip.arrow = BattleScene.Fill(Add<Pointer>("Arrow", prefabs));
+		barrackTip.arrow = Fill(Add<Pointer>("Arrow", prefabs));
 		tipsController.tips.AddRange(new TipController[] { Add<PathTip>("PathTip", tipsController.transform), Add<MoveTip>("MoveTip", tipsController.transform), barrackTip, Add<SpyglassTip>("SpyglassTip", tipsController.transform) });
 
 		var music = Add<BackgroundSoundManager>("Music", null);
@@ -174,7 +172,7 @@ public static class WorldMapScene
 		worldMapScreen.mapWorldSize = 20;
 		worldMapScreen.mapViewSize = 200;
 		var grailMap = Screen<GrailMapScreen>("GrailMapScreen");
-		grailMap.puzzle.elements = Enumerable.Range(0, 25).Select(i => BattleScene.Fill(Add<UIPuzzleElement>("Piece", grailMap.puzzle.transform))).ToArray();
+		grailMap.puzzle.elements = Enumerable.Range(0, 25).Select(i => Fill(Add<UIPuzzleElement>("Piece", grailMap.puzzle.transform))).ToArray();
 	}
 
 	static AudioClip[] Clips() { return new[] { new AudioClip("a", 1), new AudioClip("b", 1), new AudioClip("c", 1) }; }
@@ -188,17 +186,17 @@ public static class WorldMapScene
 		hud.gameObjectController = Add<UIGameObjectController>("GameObjects", hud.transform);
 		var bar = hud.playerStatusBar = Add<PlayerStatusBar>("StatusBar", main.transform);
 		bar.borderEditor = bar.gameObject.AddComponent<PlaneTreeEditor>();
-		BattleScene.Fill(bar);
+		Fill(bar);
 		hud.tips = Add<UIIndicator>("Tips", main.transform);
 		for (int i = 0; i < 5; i++) Add<UIView>("Tip" + i, hud.tips.transform).gameObject.AddComponent<MeshRenderer>();
-		hud.weeklyReport = BattleScene.Fill(Add<WeeklyReport>("WeeklyReport", main.transform));
-		hud.achievementBanner = BattleScene.Fill(Add<AchievementBanner>("AchievementBanner", main.transform));
+		hud.weeklyReport = Fill(Add<WeeklyReport>("WeeklyReport", main.transform));
+		hud.achievementBanner = Fill(Add<AchievementBanner>("AchievementBanner", main.transform));
 		var miniMap = Add<MiniMap>("MiniMap", main.transform);
-		miniMap.markPrefab = BattleScene.Fill(Add<Mark>("Mark", prefabs));
-		BattleScene.Fill(hud);
-		BattleScene.Fill(miniMap);
+		miniMap.markPrefab = Fill(Add<Mark>("Mark", prefabs));
+		Fill(hud);
+		Fill(miniMap);
 		foreach (FieldInfo f in typeof(HUD).GetFields().Where(f => typeof(Dialog).IsAssignableFrom(f.FieldType)))
-			f.SetValue(hud, State(f.FieldType, f.FieldType.Name, states));
+			f.SetValue(hud, State(f.FieldType, states));
 		hud.infoDialog.headerEditor = hud.infoDialog.gameObject.AddComponent<PlaneNineEditor>();
 		foreach (var slider in new[] { hud.waitDialog.timeSlider, hud.settingsDialog.sensitivitySlider })
 		{
@@ -218,18 +216,7 @@ public static class WorldMapScene
 		var tab = Add<UITabButton>("Tab" + name, hud.playerStatusBar.transform, new Vector3(-450 + hud.infoScreens.Length * 60, 340, 0));
 		tab.size = new Vector2(50, 40);
 		hud.playerStatusBar.tabButtons.Add(tab);
-		return BattleScene.Fill(screen);
-	}
-
-	/// <summary>A state of the UI with a layer as its view and its UI fields filled.</summary>
-	public static T State<T>(string name, UIStatesController states) where T : UIController { return (T)State(typeof(T), name, states); }
-
-	static UIController State(Type type, string name, UIStatesController states)
-	{
-		var state = (UIController)Add(type, name, states.transform, Vector3.zero);
-		state.rootControler = states;
-		if (state.view == null) state.view = state.gameObject.AddComponent<UILayer>();
-		return BattleScene.Fill(state);
+		return Fill(screen);
 	}
 
 	static Movement Mover(AObject owner, Movement.Type type, bool initAtStart)
@@ -252,15 +239,5 @@ public static class WorldMapScene
 		creature.defenceLogic = creature.gameObject.AddComponent<DefenceLogic>();
 		creature.defenceLogic.hitPoints = hitPoints;
 		return creature;
-	}
-
-	public static T Add<T>(string name, Transform parent, Vector3 at = default(Vector3)) where T : Component { return (T)Add(typeof(T), name, parent, at); }
-
-	static Component Add(Type type, string name, Transform parent, Vector3 at = default(Vector3))
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.position = at;
-		return type == typeof(Transform) ? go.transform : go.AddComponent(type);
 	}
 }
