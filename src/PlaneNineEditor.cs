@@ -30,16 +30,17 @@ public class PlaneNineEditor : MeshEditor {
 	protected override void RebuildMesh() {
 		if (meshFilter.sharedMesh == null) {
 			var mesh = new Mesh();
-			mesh.vertices = new Vector3[16];
-			mesh.uv = new Vector2[16];
+			var uv = new Vector2[16];
 			var triangles = new int[54];
 			for (int i = 0; i < 16; i++) {
-				mesh.uv[i] = new Vector2((i % 4) / 3f, (i / 4) / 3f);
+				uv[i] = new Vector2((i % 4) / 3f, (i / 4) / 3f);
 			}
 			for (int quad = 0; quad < 9; quad++) {
 				int v = quad / 3 * 4 + quad % 3;
 				new[] { v, v + 4, v + 5, v, v + 5, v + 1 }.CopyTo(triangles, quad * 6);
 			}
+			mesh.vertices = new Vector3[16];
+			mesh.uv = uv;
 			mesh.triangles = triangles;
 			meshFilter.sharedMesh = mesh;
 			UpdateSize(sizeSource);
