@@ -4,7 +4,10 @@ using UnityEngine;
 public static class Taps
 {
 	/// <summary>Mouse down on the element's screen point (through the UI camera) for one frame, up in the next.</summary>
-	public static void Click(UIElement element) { Press(UIManager.current.uiCamera.WorldToScreenPoint(element.position)); }
+	public static void Click(UIElement element) { Click(element.position); }
+
+	/// <summary>The same on a point of the UI.</summary>
+	public static void Click(Vector3 uiPoint) { Press(UIManager.current.uiCamera.WorldToScreenPoint(uiPoint)); }
 
 	/// <summary>The same on a world point, through the game camera (Camera.main).</summary>
 	public static void Tap(Vector3 worldPoint) { Press(Camera.main.WorldToScreenPoint(worldPoint)); }

@@ -142,14 +142,6 @@ public class WorldDialogsTests : EngineTest
 		}).ToArray();
 	}
 
-	/// <summary>Sets a path to block (x, y), walks it and waits until the hero stands.</summary>
-	static void Walk(int x, int y)
-	{
-		Taps.Tap(At(x, y));
-		Taps.Tap(At(x, y));
-		for (int i = 0; i < 200 && Hero.Find().isMoving; i++) EngineHost.Frame();
-		EngineHost.Frame();
-	}
 
 	[Fact]
 	public void J22_CastleNeedsTheSiegeWeaponThenIsCapturedWithRewardAndContractBonus()

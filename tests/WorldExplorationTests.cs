@@ -10,14 +10,6 @@ public class WorldExplorationTests : EngineTest
 	static Hero Hero { get { return Hero.Find(); } }
 	static World.Location Cell { get { return World.Find().GetLocationInWorld(Hero.position); } }
 
-	/// <summary>Sets a path to block (x, y), walks it and waits until the hero stands.</summary>
-	static void Walk(int x, int y)
-	{
-		Taps.Tap(At(x, y));
-		Taps.Tap(At(x, y));
-		for (int i = 0; i < 200 && Hero.isMoving; i++) EngineHost.Frame();
-		EngineHost.Frame();
-	}
 
 	static World.Location Loc(Vector3 point) { return World.Find().GetLocationInWorld(point); }
 

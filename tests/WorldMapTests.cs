@@ -8,13 +8,6 @@ public class WorldMapTests : EngineTest
 	static Hero Hero { get { return Hero.Find(); } }
 	static World.Location Cell { get { return World.Find().GetLocationInWorld(Hero.position); } }
 
-	/// <summary>Sets a path to block (x, y), walks it and waits until the hero stands.</summary>
-	static void Walk(int x, int y)
-	{
-		Taps.Tap(WorldMapScene.At(x, y));
-		Go(x, y);
-	}
-
 	/// <summary>Taps the path's end (x, y) and waits until the hero stands.</summary>
 	static void Go(int x, int y)
 	{
@@ -56,18 +49,10 @@ public class WorldMapTests : EngineTest
 		var dialog = WorldMapScene.hud.waitDialog;
 		Taps.Click(WorldMapScene.hud.playerStatusBar.skipButton);
 		Assert.True(dialog.show);
-		Press(dialog.timeSlider.position + Vector3.right * (days - 4) * 30);
+		Taps.Click(dialog.timeSlider.position + Vector3.right * (days - 4) * 30);
 		Taps.Click(dialog.doneButton);
 	}
 
-	static void Press(Vector3 uiPoint)
-	{
-		Vector3 screen = UIManager.current.uiCamera.WorldToScreenPoint(uiPoint);
-		EngineHost.SetMouse(screen, true);
-		EngineHost.Frame();
-		EngineHost.SetMouse(screen, false);
-		EngineHost.Frame();
-	}
 
 	[Fact]
 	public void J29_J14_WaitingDaysPassesAWeekPaysTheArmyOrLetsTroopsLeaveAndGrowsBarracks()
@@ -138,7 +123,7 @@ public class WorldMapTests : EngineTest
 		EngineHost.Frames(40);
 		Taps.Click(WorldMapScene.hud.playerStatusBar.exitButton);
 		Assert.True(settings.show);
-		Press(settings.sensitivitySlider.position + Vector3.right * 90);
+		Taps.Click(settings.sensitivitySlider.position + Vector3.right * 90);
 		Assert.Equal(1f, camera.sensitivityRate);
 		Taps.Click(settings.closeButton);
 		Assert.False(settings.show);

@@ -8,13 +8,6 @@ public class WorldQuestTests : EngineTest
 	static Hero Hero { get { return Hero.Find(); } }
 	static World.Location Cell(AObject o) { return World.Find().GetLocationInWorld(o.position); }
 
-	/// <summary>Taps block (x, y) twice (path, walk) and waits until the hero stands.</summary>
-	static void Walk(int x, int y)
-	{
-		Taps.Tap(WorldMapScene.At(x, y));
-		Taps.Tap(WorldMapScene.At(x, y));
-		for (int i = 0; i < 200 && Hero != null && Hero.isMoving; i++) EngineHost.Frame();
-	}
 
 	static string battle;
 
@@ -37,18 +30,18 @@ public class WorldQuestTests : EngineTest
 		RecordBattle();
 		WorldMapScene.Load(() => Spawner("gang1", 7, 7, 6));
 		Assert.Null(Gang("gang1"));
-		Walk(4, 4);
+		WorldMapScene.Walk(4, 4);
 		var gang = Gang("gang1");
 		Assert.Equal((new World.Location(7, 7), global::Gang.State.Sleep), (Cell(gang), gang.state));
-		Walk(5, 5);
-		Walk(4, 4);
+		WorldMapScene.Walk(5, 5);
+		WorldMapScene.Walk(4, 4);
 		Assert.Equal(global::Gang.State.Aggressive, gang.state);
-		Walk(3, 3);
+		WorldMapScene.Walk(3, 3);
 		Assert.Equal(new World.Location(6, 6), Cell(gang));
-		Walk(1, 1);
+		WorldMapScene.Walk(1, 1);
 		Assert.Equal((new World.Location(7, 7), global::Gang.State.Sleep), (Cell(gang), gang.state));
 
-		Walk(6, 6);
+		WorldMapScene.Walk(6, 6);
 		Assert.Equal("Battle", battle);
 		var enemy = Enemy.Load("player.0.enemy");
 		Assert.Equal(("gang1", global::Enemy.Type.Gang), (enemy.id, enemy.type));
@@ -66,7 +59,7 @@ public class WorldQuestTests : EngineTest
 			Spawner("gang2", 2, 6, 3);
 		});
 		var confirm = WorldMapScene.hud.confirmDialog;
-		Walk(1, 2);
+		WorldMapScene.Walk(1, 2);
 		Assert.True(confirm.show);
 		Assert.StartsWith("2 Peasant", confirm.textLabel.text);
 		Taps.Click(confirm.okButton);
@@ -74,8 +67,8 @@ public class WorldQuestTests : EngineTest
 		Assert.Equal(1, PlayerPrefs.GetInt("player.0.enemy.gang1.defeated"));
 		Assert.Null(battle);
 
-		Walk(2, 5);
-		Walk(2, 4);
+		WorldMapScene.Walk(2, 5);
+		WorldMapScene.Walk(2, 4);
 		Assert.StartsWith("3 Peasant", confirm.textLabel.text);
 		Taps.Click(confirm.cancelButton);
 		Assert.Equal("Battle", battle);
@@ -115,7 +108,7 @@ public class WorldQuestTests : EngineTest
 		WorldMapScene.Load();
 		var hud = WorldMapScene.hud;
 		Assert.Equal("2 Days Left", hud.playerStatusBar.daysLabel.text);
-		Walk(3, 2);
+		WorldMapScene.Walk(3, 2);
 		Assert.Equal("1 Days Left", hud.playerStatusBar.daysLabel.text);
 		Assert.False(hud.finalDialog.show);
 
@@ -142,17 +135,17 @@ public class WorldQuestTests : EngineTest
 		});
 		var hud = WorldMapScene.hud;
 		var grailMap = ScreenController.Find<GrailMapScreen>();
-		Walk(6, 6);
+		WorldMapScene.Walk(6, 6);
 		Assert.Equal(new World.Location(6, 6), Cell(Hero));
 		Assert.False(hud.finalDialog.show);
 
-		Walk(4, 2);
+		WorldMapScene.Walk(4, 2);
 		Assert.True(hud.rewardDialog.show);
 		Taps.Click(hud.rewardDialog.doneButton);
 		Assert.True(grailMap.view.show);
 		Taps.Click(grailMap.doneButton);
 
-		Walk(6, 6);
+		WorldMapScene.Walk(6, 6);
 		Assert.True(hud.finalDialog.show);
 		Assert.Equal("Victory", hud.finalDialog.titleLabel.text);
 		Assert.Equal("Your score : 1234", hud.finalDialog.scoreLabel.text);

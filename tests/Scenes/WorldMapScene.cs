@@ -46,6 +46,15 @@ public static class WorldMapScene
 	/// <summary>The world position of block (x, y).</summary>
 	public static Vector3 At(int x, int y) { return new World.Location(x, y).position; }
 
+	/// <summary>Taps block (x, y) twice (the path, then the walk) and runs frames until the hero stands.</summary>
+	public static void Walk(int x, int y)
+	{
+		Taps.Tap(At(x, y));
+		Taps.Tap(At(x, y));
+		for (int i = 0; i < 200 && Hero.Find() != null && Hero.Find().isMoving; i++) EngineHost.Frame();
+		EngineHost.Frame();
+	}
+
 	/// <summary>A new element (or prefab) of type T on block (x, y), with id = name.</summary>
 	public static T Place<T>(string name, int x, int y, Transform parent = null) where T : InteractiveElement
 	{
