@@ -137,7 +137,6 @@ namespace UnityEngine
 		public float fieldOfView = 60f;
 		public int cullingMask = -1;
 		public RenderTexture targetTexture;
-		internal int renderCount;
 
 		public static Camera main
 		{
@@ -151,7 +150,7 @@ namespace UnityEngine
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
-		public void Render() { renderCount++; }
+		public void Render() { }
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
