@@ -28,7 +28,6 @@ namespace UnityEngine
 
 		public void Play() { startTime = Time.time; }
 		public void Stop() { startTime = -1f; }
-		public void PlayOneShot(AudioClip oneShot) { }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -46,7 +45,6 @@ namespace UnityEngine
 		public string name;
 		public float speed = 1f;
 		public WrapMode wrapMode;
-		public float length { get { return clip.length; } }
 
 		internal bool playing
 		{
@@ -87,7 +85,6 @@ namespace UnityEngine
 		}
 
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 
 		public void Stop() { foreach (AnimationState s in states) s.startTime = -1f; }
 	}

@@ -144,16 +144,6 @@ namespace UnityEngine
 			invocations.Add(new Invocation { target = target, method = method, time = Time.time + time });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target, string method)
-		{
-			invocations.RemoveAll(i => i.target == target && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invocations.Any(i => i.target == target && i.method == method);
-		}
-
 		private static List<MonoBehaviour> Running()
 		{
 			return ActiveComponents(typeof(MonoBehaviour)).Cast<MonoBehaviour>().Where(b => b.enabled && b.awoken).ToList();

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -26,7 +24,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return goTransform; } }
 		public GameObject gameObject { get { return this; } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public bool activeSelf { get { return activeSelfFlag; } }
 

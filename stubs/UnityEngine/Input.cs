@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Mouse0 = 323 }
+	public enum KeyCode { None = 0, Escape = 27 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
 	public struct Touch
 	{
@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; private set; }
 		public static DeviceOrientation deviceOrientation { get; set; } = DeviceOrientation.LandscapeLeft;
-		public static int touchCount { get { return currentTouches.Length; } }
 		public static Touch[] touches { get { return (Touch[])currentTouches.Clone(); } }
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }

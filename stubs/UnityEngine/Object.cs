@@ -13,8 +13,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return RuntimeHelpers.GetHashCode(this); }
-
 		private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
@@ -82,7 +80,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public RequireComponent(Type type) { m_Type0 = type; }
-		public RequireComponent(Type type, Type type2) { m_Type0 = type; m_Type1 = type2; }
 		public Type m_Type0, m_Type1;
 	}
 }

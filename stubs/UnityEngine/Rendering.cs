@@ -44,13 +44,10 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string property, float value) { properties[property] = value; }
-		public float GetFloat(string property) { return properties.TryGetValue(property, out object v) ? (float)v : 0f; }
 		public void SetTexture(string property, Texture texture) { properties[property] = texture; }
 		public void SetTextureOffset(string property, Vector2 offset) { properties[property + ".offset"] = offset; }
 		public Texture GetTexture(string property) { return properties.TryGetValue(property, out object v) ? (Texture)v : null; }
-		public Vector2 GetTextureOffset(string property) { return properties.TryGetValue(property + ".offset", out object v) ? (Vector2)v : Vector2.zero; }
 		public void SetTextureScale(string property, Vector2 scale) { properties[property + ".scale"] = scale; }
-		public Vector2 GetTextureScale(string property) { return properties.TryGetValue(property + ".scale", out object v) ? (Vector2)v : Vector2.one; }
 
 		internal override Object CloneData() { return new Material(this); }
 	}
@@ -63,7 +60,6 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public Vector3[] normals = new Vector3[0];
 
-		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
 		public void RecalculateNormals() { normals = new Vector3[vertices.Length]; for (int i = 0; i < normals.Length; i++) normals[i] = Vector3.back; }
 		public void RecalculateBounds() { }
 
@@ -96,7 +92,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, ARGB32 = 5 }
+	public enum TextureFormat { Alpha8 = 1 }
 
 	public class Texture : Object
 	{
@@ -108,7 +104,6 @@ namespace UnityEngine
 	{
 		private readonly Color[] pixels;
 
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, false) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = width; this.height = height;
