@@ -282,6 +282,8 @@ public class Gang : InteractiveElement {
 
           if (traitor != null) {
             player.Join(this);
+          } else {
+            Attack(true);
           }
 
         } else {

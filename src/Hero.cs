@@ -157,6 +157,7 @@ public class Hero : AObject
 
 	private void OnPathCompleted (Movement movement)
 	{
+		position = movement.position;
 		if(onPathCompleted != null){
 			onPathCompleted(this);
 		}

@@ -4,7 +4,8 @@
  * second tap on the path's end into a walk; every step of the walk is a world turn, and at the
  * end the element at or next to the tapped block acts for the player (a ship at sea lands the
  * hero). It also boards used ships, answers the HUD's info and skip buttons, holds input while a
- * HUD dialog is open, keeps the player object on the hero and saves hero and ship on exit.
+ * HUD dialog or an info screen is open, keeps the player object on the hero and saves hero and
+ * ship on exit.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -57,6 +58,9 @@ public class HeroController : MonoBehaviour {
 	}
 
 	private void Update() {
+		// The HUD's info screens are its layers above the default one (0); while one is open the
+		// map takes no touches.
+		hud.gameObjectController.enabled = hud.screen.layerIndex <= 0;
 		if (hero != null) {
 			player.position = hero.position;
 		}

@@ -234,13 +234,16 @@ public class Pathfinder {
                 // Candidates have non-negative weights, so that nested GetPath never re-enters
                 // this branch.
                 var temp = to;
-                var points = GetPointsAround(to, true);
+                var points = GetPointsAround(to, false);
                 var distance = float.PositiveInfinity;
                 for (int i = 0; i < points.Count; i++) {
                     var p = points[i];
                     if (p.Equals(from)) {
                         temp = p;
                         break;
+                    }
+                    if (GetWeightFast(p) < 0) {
+                        continue;
                     }
                     float d = GetDistance(from, p);
                     if (d < distance) {

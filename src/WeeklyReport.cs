@@ -52,7 +52,7 @@ public class WeeklyReport : UIContainer
 			
 			if (timer <= 0)
 			{
-				show = false;
+				base.show = false;
 			}
 		}
 	}

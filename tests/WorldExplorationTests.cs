@@ -44,6 +44,8 @@ public class WorldExplorationTests : EngineTest
 		var mask = (Texture2D)screen.mapRenderer.material.GetTexture("_FogTex");
 		Assert.Equal(Color.clear, mask.GetPixel(10, 3));
 		Assert.Equal(Color.white, mask.GetPixel(4, 10));
+		Walk(2, 2);
+		Assert.Equal(new World.Location(5, 2), Cell);
 	}
 
 	/// <summary>A chest of 100 gold at (4,2), a chest with a scroll at (4,4), a map piece at (2,4).</summary>
@@ -93,11 +95,16 @@ public class WorldExplorationTests : EngineTest
 		Assert.Equal(new World.Location(9, 6), Cell);
 		Assert.Equal(new World.Location(9, 6), Loc(ship.position));
 		int turn = WorldTime.Find().turn;
-		Walk(7, 6);
+		Walk(7, 6, 0.1f);
 		Assert.Null(Hero.ship);
 		Assert.Equal(new World.Location(7, 6), Cell);
 		Assert.Equal(new World.Location(8, 6), Loc(ship.position));
 		Assert.True(WorldTime.Find().turn > turn);
+
+		turn = WorldTime.Find().turn;
+		Walk(8, 6);
+		Assert.Same(ship, Hero.ship);
+		Assert.Equal(turn + 1, WorldTime.Find().turn);
 	}
 
 	[Fact]

@@ -88,6 +88,21 @@ public class WorldMapTests : EngineTest
 	}
 
 	[Fact]
+	public void J14_AfterAReportFadesTheNextWeeksReportShowsAgain()
+	{
+		PlayerPrefs.SetInt("player.0.turn", 68);
+		WorldMapScene.Load();
+		var report = WorldMapScene.hud.weeklyReport;
+		Wait(7);
+		Assert.True(report.show);
+		EngineHost.Frames(120);
+		Assert.False(report.show);
+		WorldMapScene.Walk(5, 2);
+		Assert.Equal("Week #2", report.weekLabel.text);
+		Assert.True(report.show);
+	}
+
+	[Fact]
 	public void J15_J23_BackFromABeatenGangTheBountyIsPaidAndTheExperiencePromotes()
 	{
 		PlayerPrefs.SetInt("player.0.state", (int)Player.State.Victory);

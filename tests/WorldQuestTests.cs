@@ -73,6 +73,13 @@ public class WorldQuestTests : EngineTest
 		Taps.Click(confirm.cancelButton);
 		Assert.Equal("Battle", battle);
 		Assert.Equal("gang2", Enemy.Load("player.0.enemy").id);
+
+		RecordBattle();
+		PlayerPrefs.SetString("player.0.army", "0:40;2:10;0:40;2:10;0:40");
+		PlayerPrefs.SetString("player.0.gang.gang3.army", "1:2");
+		WorldMapScene.Load(() => { WorldMapScene.gangPrefab.join = true; Spawner("gang3", 3, 3, 3); });
+		WorldMapScene.Walk(3, 4);
+		Assert.Equal("Battle", battle);
 	}
 
 	[Fact]

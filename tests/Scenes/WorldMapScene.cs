@@ -46,13 +46,13 @@ public static class WorldMapScene
 	/// <summary>The world position of block (x, y).</summary>
 	public static Vector3 At(int x, int y) { return new World.Location(x, y).position; }
 
-	/// <summary>Taps block (x, y) twice (the path, then the walk) and runs frames until the hero stands.</summary>
-	public static void Walk(int x, int y)
+	/// <summary>Taps block (x, y) twice (the path, then the walk) and runs frames of frameTime until the hero stands.</summary>
+	public static void Walk(int x, int y, float frameTime = 0.05f)
 	{
 		Taps.Tap(At(x, y));
 		Taps.Tap(At(x, y));
-		for (int i = 0; i < 200 && Hero.Find() != null && Hero.Find().isMoving; i++) EngineHost.Frame();
-		EngineHost.Frame();
+		for (int i = 0; i < 200 && Hero.Find() != null && Hero.Find().isMoving; i++) EngineHost.Frame(frameTime);
+		EngineHost.Frame(frameTime);
 	}
 
 	/// <summary>A new element (or prefab) of type T on block (x, y), with id = name.</summary>
