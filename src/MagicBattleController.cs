@@ -95,9 +95,8 @@ public class MagicBattleController : MonoBehaviour {
       }
     }
 
-    if (done) {
-      castCount++;
-    } else {
+    castCount++;
+    if (!done) {
       turn.Finish();
     }
   }
@@ -258,6 +257,9 @@ public class MagicBattleController : MonoBehaviour {
       }
 
       Creature target = GetOptimalTarget(ally);
+      if (target == null) {
+        continue;
+      }
       float time = (float)battleController.GetDistance(ally, target) / (float)ally.speed;
       if (time > timeMax) {
         timeMax = time;
@@ -281,7 +283,7 @@ public class MagicBattleController : MonoBehaviour {
       }
 
       Creature target = GetOptimalTarget(creature);
-      if (target.attackType == AttackType.Range) {
+      if (target == null || target.attackType == AttackType.Range) {
         continue;
       }
       if (target.buffs.Contains(buff)) {

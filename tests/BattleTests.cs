@@ -133,6 +133,19 @@ public class BattleTests : EngineTest
 	}
 
 	[Fact]
+	public void J33_AnEnemyWithNothingToCastStillEndsItsTurn()
+	{
+		PlayerPrefs.SetString("player.0.army", "0:20;2:5");
+		BattleScene.Load("1:10;3:10", magic: 1, setting: 0);
+		var world = World.Find();
+		for (int y = 0; y < 5; y++) world.SetObstacle(world.GetPosition(new World.Location(1, y)));
+		Until(() => {
+			if (hud.show && scenario.activeUnit != null && scenario.activeUnit.faction == "Player") Taps.Click(hud.defenceButton);
+			return scenario.turn.session > 2;
+		});
+	}
+
+	[Fact]
 	public void J34_CatapultBreaksAWallFirstEachSession()
 	{
 		BattleScene.Load("3:10", type: Enemy.Type.Castle, setting: 2);

@@ -1,8 +1,9 @@
 /*
- * The "Battle" scene as the game joins it: a 7x5 battlefield with its blocks, three settings (open
- * field, forest with obstacles, castle walls), a catapult, both faction controllers, the enemy's
- * magic, four creature prefabs (0 Swordsman, 1 Archer, 2 Vampire, 3 Orc), six scrolls, the Player,
- * and the BattleHUD with its dialogs and the statistics under one UIStatesController.
+ * The "Battle" scene as the game joins it: a 7x5 battlefield with its blocks (hex highlights off),
+ * three settings (open field, forest with obstacles, castle walls), a catapult, both faction
+ * controllers, the enemy's magic, four creature prefabs (0 Swordsman, 1 Archer, 2 Vampire, 3 Orc),
+ * six scrolls, the Player, a camera that hides the info layer (12), and the BattleHUD with its
+ * dialogs and the statistics under one UIStatesController.
  * Load() saves the player's army and the enemy as the world map does and loads the scene.
  */
 using System;
@@ -45,11 +46,14 @@ public static class BattleScene
 		camera.orthographicSize = 8;
 		camera.transform.position = new Vector3(5, 20, 3.5f);
 		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		camera.cullingMask = ~(1 << 12);
 
 		var world = Add<BattlefieldWorld>("World", null);
 		world.cols = 7;
 		world.rows = 5;
-		world.blockPrefab = Fill(Add<BattleFieldBlock>("Block", prefabs));
+		var block = Fill(Add<BattleFieldBlock>("Block", prefabs));
+		block.gridRenderer.enabled = false;
+		world.blockPrefab = block;
 		world.GenerateLandscape();
 		Add<MovementController>("MovementController", null).world = world;
 
