@@ -28,6 +28,15 @@ public class BattleTests : EngineTest
 	/// <summary>The player's remaining creatures of this session defend.</summary>
 	static void DefendAll() { while (scenario.activeUnit.faction == "Player") Taps.Click(hud.defenceButton); }
 
+	/// <summary>Frames until done, the player's creatures defending whenever it is their turn.</summary>
+	static void DefendUntil(System.Func<bool> done)
+	{
+		Until(() => {
+			if (hud.show && scenario.activeUnit != null && scenario.activeUnit.faction == "Player") Taps.Click(hud.defenceButton);
+			return done();
+		});
+	}
+
 	[Fact]
 	public void J30_SetsUpABattle()
 	{
@@ -139,10 +148,7 @@ public class BattleTests : EngineTest
 		BattleScene.Load("1:10;3:10", magic: 1, setting: 0);
 		var world = World.Find();
 		for (int y = 0; y < 5; y++) world.SetObstacle(world.GetPosition(new World.Location(1, y)));
-		Until(() => {
-			if (hud.show && scenario.activeUnit != null && scenario.activeUnit.faction == "Player") Taps.Click(hud.defenceButton);
-			return scenario.turn.session > 2;
-		});
+		DefendUntil(() => scenario.turn.session > 2);
 	}
 
 	[Fact]
@@ -209,10 +215,7 @@ public class BattleTests : EngineTest
 	public void J37_VictoryAndDefeatEndInStatisticsAndTheMap()
 	{
 		var player = BattleScene.Load("3:4");
-		Until(() => {
-			if (hud.show && scenario.activeUnit != null && scenario.activeUnit.faction == "Player") Taps.Click(hud.defenceButton);
-			return player.army.troops.Any(t => t.losses > 0);
-		});
+		DefendUntil(() => player.army.troops.Any(t => t.losses > 0));
 		TurnOf("Vampire");
 		Taps.Tap(Unit("Orc", "Enemy").position);
 		var statistics = UIController.Find<Statistics>();
@@ -229,10 +232,7 @@ public class BattleTests : EngineTest
 		player = BattleScene.Load("2:30");
 		Assert.Equal(19, Unit("Swordsman").count);
 		statistics = UIController.Find<Statistics>();
-		Until(() => {
-			if (hud.show && scenario.activeUnit != null && scenario.activeUnit.faction == "Player") Taps.Click(hud.defenceButton);
-			return statistics.show;
-		});
+		DefendUntil(() => statistics.show);
 		Assert.Equal("DEFEATED", statistics.titleLabel.text);
 		Taps.Click(statistics.doneButton);
 		Assert.Equal(Player.State.Defeat, player.state);
