@@ -22,7 +22,7 @@ public class AchievementBanner : UIContainer {
         if (timer > 0f) {
             timer -= Time.deltaTime;
             if (timer <= 0f) {
-                show = false;
+                base.show = false;
             }
         }
     }

@@ -133,6 +133,7 @@ public class BackgroundSoundManager : MonoBehaviour
 
   public void Stop(bool fade = true)
   {
+    this.shuffle = false;
     if (fade)
     {
       this.state = BackgroundSoundManager.State.FadeOut;

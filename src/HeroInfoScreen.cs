@@ -246,7 +246,7 @@ public class HeroInfoScreen : ScreenController
 
 	void Update()
 	{
-		if (view.show && !creatureInfoDialog.show && !itemInfoDialog.show)
+		if (view.show && !creatureInfoDialog.show && !creatureDismissDialog.show && !itemInfoDialog.show)
 		{
 			if (Input.GetKeyDown(KeyCode.Escape))
 			{

@@ -33,7 +33,8 @@ public class ScaleAnimation : UnitAnimation {
 		if ( timer > 0 ) {
 			timer -= Time.deltaTime;
 			var p = 1 - timer / time;
-			SetAlpha(p);
+			if (fadeOut)
+				SetAlpha(p);
 			this.localScale = Vector3.one * scale.Lerp(p);
 		}
 	}

@@ -29,7 +29,8 @@ public class UISlider : UIContainer, UIEventListener
 
 	public event System.Action<UISlider, int, bool> onValueUpdated;
 
-	public int currentValue { get; private set; }
+	// Starts below any value, so the first SetValue always places the knob and sets the label.
+	public int currentValue { get; private set; } = int.MinValue;
 	
 	/// <summary>
 	/// The touch area is a size-sized rectangle centred on the slider's position.
@@ -120,12 +121,12 @@ public class UISlider : UIContainer, UIEventListener
 			direction = uiTransform.InverseTransformPoint(touch.ray.origin);
 			// The local x is shifted by half the length and divided by the step. With length 200
 			// and range 0..10, x = -40 gives (−40 + 100) / 20 = 3.
-			SetValue(Mathf.RoundToInt((direction.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 2)))+minValue);
+			SetValue(Mathf.RoundToInt((direction.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 1)))+minValue);
 			break;
 		case TouchPhase.Moved:
 		case TouchPhase.Stationary:
 			direction = uiTransform.InverseTransformPoint(touch.ray.origin);
-			SetValue(Mathf.RoundToInt((direction.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 2)))+minValue);
+			SetValue(Mathf.RoundToInt((direction.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 1)))+minValue);
 			break;
 		case TouchPhase.Ended:
 		case TouchPhase.Canceled:

@@ -134,5 +134,10 @@ public class MainMenuTests : EngineTest
 		Taps.Click(menu.newGameButton);
 		var sources = UnityEngine.Object.FindObjectOfType(typeof(UISoundManager)) as UISoundManager;
 		Assert.Equal(("Click", "DialogOpen"), (sources.audioSources[0].clip.name, sources.audioSources[1].clip.name));
+		BackgroundSoundManager.PlayWorldTheme();
+		EngineHost.Frames(40);
+		BackgroundSoundManager.StopTheme();
+		EngineHost.Frames(40);
+		Assert.False(music.audioSource.isPlaying);
 	}
 }

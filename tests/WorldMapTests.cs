@@ -103,6 +103,20 @@ public class WorldMapTests : EngineTest
 	}
 
 	[Fact]
+	public void J5_AfterABannerFadesTheNextAchievementShowsItAgain()
+	{
+		WorldMapScene.Load();
+		var banner = WorldMapScene.hud.achievementBanner;
+		var achievement = new GameObject("Achievement").AddComponent<Achievement>();
+		achievement.ShowBanner("Army");
+		Assert.True(banner.show);
+		EngineHost.Frames(120);
+		Assert.False(banner.show);
+		achievement.ShowBanner("Chest");
+		Assert.Equal(("Chest", true), (banner.textLabel.text, banner.show));
+	}
+
+	[Fact]
 	public void J15_J23_BackFromABeatenGangTheBountyIsPaidAndTheExperiencePromotes()
 	{
 		PlayerPrefs.SetInt("player.0.state", (int)Player.State.Victory);
@@ -151,5 +165,13 @@ public class WorldMapTests : EngineTest
 		EngineHost.SetMouse(from + Vector3.right * 96, false);
 		EngineHost.Frame();
 		Assert.Equal(-8f, camera.position.x - start.x, 3);
+
+		WorldMapScene.Load();
+		camera = DynamicCamera.Find();
+		camera.sensitivityRange = new Interval(0, 2);
+		camera.SetSensitivity(0);
+		Taps.Click(WorldMapScene.hud.playerStatusBar.exitButton);
+		var slider = WorldMapScene.hud.settingsDialog.sensitivitySlider;
+		Assert.Equal(("0", -90f), (slider.label.text, slider.slider.localPosition.x));
 	}
 }
