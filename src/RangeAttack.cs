@@ -75,7 +75,7 @@ public class RangeAttack : AttackLogic {
 
 		if ( counterAttack ) CheckAttackType( creature );
 
-		timer = mountSpawnDelay;
+		timer = Mathf.Max( mountSpawnDelay, float.Epsilon );
 	}
 
 	public override void StartTurn( Creature creature ) {
