@@ -77,7 +77,7 @@ public class DefenceLogic : MonoBehaviour {
 			result = i;
 		} else
 			result = 0;
-		timer = delay;
+		timer = Mathf.Max(delay, float.Epsilon);
 		return result > 0;
 	}
 

@@ -87,7 +87,7 @@ public class BattleTests : EngineTest
 		TurnOf("Archer");
 		Assert.Equal(to, Unit("Swordsman").position);
 		int before = orc.count;
-		((RangeAttack)Unit("Archer").attackLogic).mountSpawnDelay = 0;
+		((RangeAttack)Unit("Archer").attackLogic).mountSpawnDelay = orc.defenceLogic.delay = 0;
 		Taps.Tap(orc.position);
 		Until(() => orc.count < before);
 		Assert.Equal(world.GetPosition(new World.Location(0, 1)), Unit("Archer").position);
