@@ -106,6 +106,8 @@ public class DefenceLogic : MonoBehaviour {
 
 	public float GetDamage(Strike strike) {
 		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physical ? this.physicResist : this.magicResist);
+		if (strike.attackType == AttackType.Range)
+			damage -= damage * this.rangeResist;
 		damage -= damage * ARMOR_RATIO * (this.armor + (this.defence ? 2 : 0));
 		return damage;
 	}
