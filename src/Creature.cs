@@ -107,7 +107,7 @@ public class Creature : Unit {
 		view.Attack( target.position );
 		attackLogic.Attack( target, this, counterAttack );
 		TransferTurn( target );
-		target = null;
+		this.target = null;
 		state = State.None;
 	}
 
