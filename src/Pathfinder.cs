@@ -331,7 +331,7 @@ public class Pathfinder {
     /// </summary>
     public float GetDistance (Point pointA, Point pointB) {
         var path = GetPath(pointA, pointB);
-        if (path != null) {
+        if (path != null && path.Count > 0) {
             var distance = 0f;
             for (int i = 0; i < path.Count; i++) {
                 // Every hex on the route counts, the endpoints included, so a three-hex route over
