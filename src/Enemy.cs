@@ -36,7 +36,7 @@ public class Enemy
 
     public void Save(string url)
     {
-        PlayerPrefs.SetString(url, string.Format("{1}{0}{2}{0}{3}{0}{4}", SEPARATOR, id, (int)type, army, magic));
+        PlayerPrefs.SetString(url, string.Format("{1}{0}{2}{0}{3}{0}{4}{0}{5}", SEPARATOR, id, (int)type, army, magic, setting));
     }
 
     public static Enemy Load(string url)
@@ -48,6 +48,9 @@ public class Enemy
 
         if (parsed.Length == 4)
             return new Enemy(parsed[0], (Type)(int.Parse(parsed[1])), parsed[2], int.Parse(parsed[3]));
+
+        if (parsed.Length == 5)
+            return new Enemy(parsed[0], (Type)(int.Parse(parsed[1])), parsed[2], int.Parse(parsed[3]), int.Parse(parsed[4]));
 
         return null;
     }
