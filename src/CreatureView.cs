@@ -89,7 +89,7 @@ public class CreatureView : AObject {
 		}
 
 		if ( !oneTrackSound && movement.isMoving && !audioSource.isPlaying) {
-			clipIndex = ( clipIndex + UnityEngine.Random.Range(1, moveClips.Length - 1) ) % moveClips.Length;
+			clipIndex = ( clipIndex + UnityEngine.Random.Range(1, moveClips.Length) ) % moveClips.Length;
 			audioSource.pitch = pitch.random;
 			audioSource.clip = moveClips[clipIndex];
 			audioSource.Play();	
