@@ -130,14 +130,13 @@ public class Gang : InteractiveElement {
   private Quaternion defaultRotation = Quaternion.Euler(Vector3.down * 120f);
 
   /// <summary>
-  /// Only dynamic gangs listen to turns, movement and exit events; static gangs just register in
-  /// the world and face the default direction.
+  /// Every gang finds the hero it fights; only dynamic gangs listen to turns, movement and exit
+  /// events, and static gangs just register in the world and face the default direction.
   /// </summary>
   private void Start() {
+    hero = Hero.Find();
 
     if (dynamic) {
-      hero = Hero.Find();
-
       world.worldTime.onNextTurn += OnNextTurn;
       world.worldTime.onTurnEnded += OnTurnEnded;
 

@@ -186,6 +186,7 @@ public class MovementController : MonoBehaviour
 			this.startPoint = startPoint;
 			this.endPoint = endPoint;
 
+			this.points.Clear();
 			for (int index = points.Count - 2; index >= 0; index--)
 			{
 				this.points.Enqueue(points[index]);

@@ -285,7 +285,7 @@ public class World : AObject
     {
         if (elementsCache.ContainsKey(element))
         {
-            Location location = new Location(element.position);
+            Location location = elementsCache[element];
             elements[location.GetIndex(cols)] = null;
             elementsCache.Remove(element);
         }

@@ -45,6 +45,18 @@ public class WorldQuestTests : EngineTest
 		Assert.Equal("Battle", battle);
 		var enemy = Enemy.Load("player.0.enemy");
 		Assert.Equal(("gang1", global::Enemy.Type.Gang), (enemy.id, enemy.type));
+
+		RecordBattle();
+		PlayerPrefs.DeleteKey("player.0.hero.location");
+		WorldMapScene.Load(() => { Spawner("gang2", 5, 1, 6); Spawner("gang3", 5, 3, 6); });
+		WorldMapScene.Walk(3, 2);
+		WorldMapScene.Walk(2, 2);
+		WorldMapScene.Walk(1, 2);
+		Assert.Equal((new World.Location(4, 3), false), (Cell(Gang("gang3")), Gang("gang3").movement.isMoving));
+
+		WorldMapScene.Load(() => { WorldMapScene.gangPrefab.dynamic = false; Spawner("gang4", 3, 3, 3); });
+		WorldMapScene.Walk(3, 3);
+		Assert.Equal("Battle", battle);
 	}
 
 	[Fact]
@@ -62,8 +74,10 @@ public class WorldQuestTests : EngineTest
 		WorldMapScene.Walk(1, 2);
 		Assert.True(confirm.show);
 		Assert.StartsWith("2 Peasant", confirm.textLabel.text);
+		Gang("gang1").position = WorldMapScene.At(2, 3); // a step on, not yet placed in the world there
 		Taps.Click(confirm.okButton);
 		Assert.Equal(22, player.army.troops.First(t => t.type == 0).count);
+		Assert.Null(World.Find().GetElement(WorldMapScene.At(3, 3)));
 		Assert.Equal(1, PlayerPrefs.GetInt("player.0.enemy.gang1.defeated"));
 		Assert.Null(battle);
 
