@@ -564,6 +564,7 @@ public class PlayerController : MonoBehaviour {
 
     private void OnDialogClosed(Dialog dialog) {
         dialog.onClosed -= OnDialogClosed;
+        hud.attackDialog.onApplied -= OnAttackDialogApplied;
 
         EndState(State.Enter);
     }
@@ -611,9 +612,11 @@ public class PlayerController : MonoBehaviour {
 
     /// <summary>
     /// Enter is ended before player.Attack, so the queue no longer holds the visit when the attack
-    /// goes ahead.
+    /// goes ahead; both dialog handlers are removed first, so a later visit adds them once.
     /// </summary>
     private void OnAttackDialogApplied(AttackDialog attackDialog) {
+        attackDialog.onApplied -= OnAttackDialogApplied;
+        attackDialog.onClosed -= OnDialogClosed;
         EndState(State.Enter);
 
         player.Attack(enemy, enemyPosition);

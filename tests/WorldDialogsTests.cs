@@ -163,9 +163,11 @@ public class WorldDialogsTests : EngineTest
 		Walk(2, 2);
 		Walk(4, 4);
 		Assert.False(dialog.attackButton.disable);
+		var queue = PlayerController.Find().states;
 		Taps.Click(dialog.attackButton);
 		EngineHost.Frames(2);
 		Assert.Equal("Battle", Application.loadedLevelName);
+		Assert.Equal(new[] { PlayerController.State.Attack }, queue);
 
 		Enemy.Load("player.0.enemy").defeated = true;
 		PlayerPrefs.SetInt("player.0.state", (int)Player.State.Victory);
