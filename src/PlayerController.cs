@@ -60,10 +60,12 @@ public class PlayerController : MonoBehaviour {
 
     /// <summary>
     /// item feeds the Take state, place feeds the Enter state, and gang is the gang whose join
-    /// offer is being asked about.
+    /// offer is being asked about; items and places hold the elements of requests still queued.
     /// </summary>
     private InteractiveElement item;
     private InteractiveElement place;
+    private Queue<InteractiveElement> items = new Queue<InteractiveElement>();
+    private Queue<InteractiveElement> places = new Queue<InteractiveElement>();
     private Gang gang;
 
     /// <summary>
@@ -407,6 +409,7 @@ public class PlayerController : MonoBehaviour {
 
             case State.Enter: {
                     SoundManager.PlayClip(SoundManager.Clip.OpenDoor);
+                    place = places.Dequeue();
 
                     // place is tested against each type in turn; the first match opens its dialog
                     // and breaks, and an element of none of these types leaves the state running.
@@ -496,6 +499,7 @@ public class PlayerController : MonoBehaviour {
 
             case State.Take: {
                     SoundManager.PlayClip(SoundManager.Clip.OpenChest);
+                    item = items.Dequeue();
 
                     if (item is Chest) {
                         Chest chest = item as Chest;
@@ -599,13 +603,13 @@ public class PlayerController : MonoBehaviour {
     #endregion
 
     private void OnPlayerTook(Player player, InteractiveElement element) {
-        item = element;
+        items.Enqueue(element);
 
         AddState(State.Take);
     }
 
     private void OnPlayerEntered(Player player, InteractiveElement element) {
-        place = element;
+        places.Enqueue(element);
 
         AddState(State.Enter);
     }

@@ -48,10 +48,11 @@ public class WorldExplorationTests : EngineTest
 		Assert.Equal(new World.Location(5, 2), Cell);
 	}
 
-	/// <summary>A chest of 100 gold at (4,2), a chest with a scroll at (4,4), a map piece at (2,4).</summary>
+	/// <summary>A chest of 100 gold at (4,2), a chest of 50 at (6,5), a chest with a scroll at (4,4), a map piece at (2,4).</summary>
 	static void Treasures()
 	{
 		Place<Chest>("Gold", 4, 2).gold = 100;
+		Place<Chest>("Silver", 6, 5).gold = 50;
 		Place<Chest>("Scroll", 4, 4).scroll = Add<MagicScroll>("Heal", prefabs);
 		var piece = Place<MapPiece>("Piece", 2, 4);
 		piece.model = Add<AObject>("Model", piece.goTransform, piece.position);
@@ -64,8 +65,11 @@ public class WorldExplorationTests : EngineTest
 		var reward = hud.rewardDialog;
 		Walk(4, 2);
 		Assert.True(reward.show);
+		InteractiveElement.Find<Chest>("Silver").Act(player); // a second take while the first is open
 		Taps.Click(reward.doneButton);
 		Assert.Equal(600, player.money);
+		Taps.Click(reward.doneButton);
+		Assert.Equal(650, player.money);
 		Walk(4, 4);
 		Taps.Click(reward.doneButton);
 		Assert.Equal(1, player.GetScrollCount("Heal"));
@@ -80,7 +84,7 @@ public class WorldExplorationTests : EngineTest
 		Walk(4, 2);
 		Assert.Equal(new World.Location(4, 2), Cell);
 		Assert.False(reward.show);
-		Assert.Equal(600, player.money);
+		Assert.Equal(650, player.money);
 	}
 
 	[Fact]
