@@ -73,7 +73,7 @@ public class World : AObject
 
         public int Distance(Location target)
         {
-            return Mathf.Min(Mathf.Abs(target.x - x), Mathf.Abs(target.y - y));
+            return Mathf.Max(Mathf.Abs(target.x - x), Mathf.Abs(target.y - y));
         }
 
         public static Location operator +(Location a, Location b)
