@@ -112,9 +112,9 @@ public class WorldBuilder : AObject
     public void RenderBlock(Vector3 point, int range, bool force = false)
     {
         World.Location location = world.GetLocationInWorld(point);
-        for (int i = 0; i < range * 2; i++)
+        for (int i = 0; i <= range * 2; i++)
         {
-            for (int j = 0; j < range * 2; j++)
+            for (int j = 0; j <= range * 2; j++)
             {
                 World.Location test = new World.Location(location.x + (i - range), location.y + (j - range));
                 if (test.Contains(world.cols, world.rows))

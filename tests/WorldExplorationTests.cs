@@ -30,12 +30,12 @@ public class WorldExplorationTests : EngineTest
 		Transform fog = FogOfWar.Find().goTransform, land = WorldBuilder.Find().landscapeRoot, tiles = WorldMap.Find().goTransform;
 		var marks = MiniMap.Find().marks;
 		Assert.True(!On(fog, 2, 2) && !On(fog, 3, 2) && On(fog, 5, 2));
-		Assert.True(On(land, 4, 1) && !On(land, 5, 1) && !On(tiles, 6, 2));
+		Assert.True(On(land, 5, 1) && !On(land, 6, 1) && !On(tiles, 6, 2));
 		Assert.DoesNotContain(marks, m => m.meshRenderer.enabled);
 
 		Walk(5, 2);
 		Assert.True(!On(fog, 5, 2) && !On(fog, 6, 2) && On(fog, 5, 5));
-		Assert.True(On(land, 5, 1) && On(tiles, 6, 2));
+		Assert.True(On(land, 6, 1) && On(tiles, 6, 2));
 		Assert.Single(marks, m => m.meshRenderer.enabled);
 
 		var screen = (WorldMapScreen)hud.infoScreens[0];
