@@ -63,10 +63,7 @@ public class DefenceLogic : MonoBehaviour {
 
 	public virtual bool Hit(Strike strike, int creatureCount) {
 		var health = this.hitPoints * creatureCount - this.injury;
-		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physical ? this.physicResist : this.magicResist);
-		if (strike.attackType == AttackType.Range)
-			damage -= damage * this.rangeResist;
-		health -= damage - damage * ARMOR_RATIO * (this.armor + (this.defence ? 2 : 0));
+		health -= GetDamage(strike);
 		if (health > 0) {
 			var i = (int) (health / this.hitPoints);
 			this.injury = health - i * this.hitPoints;
