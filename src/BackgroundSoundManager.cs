@@ -8,7 +8,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-#nullable disable
 public class BackgroundSoundManager : MonoBehaviour
 {
   private const float DEFAULT_VOLUME = 0.5f;
@@ -34,8 +33,8 @@ public class BackgroundSoundManager : MonoBehaviour
       // Picks any clip but the current one: an offset of 1 to Count − 1 from the current index
       // wraps round the list. With 4 clips and clip 2 playing, the result is 3, 0 or 1. A clip not
       // in the list counts as index 0.
-      int num = Mathf.Max(this.clips.IndexOf(this.audioSource.clip), 0) + UnityEngine.Random.Range(1, this.clips.Count);
-      return this.clips[num % this.clips.Count];
+      int nextIndex = Mathf.Max(this.clips.IndexOf(this.audioSource.clip), 0) + UnityEngine.Random.Range(1, this.clips.Count);
+      return this.clips[nextIndex % this.clips.Count];
     }
   }
 
@@ -53,7 +52,7 @@ public class BackgroundSoundManager : MonoBehaviour
 
   public static BackgroundSoundManager Find()
   {
-    if ((Object) BackgroundSoundManager.soundManager == (Object) null)
+    if (BackgroundSoundManager.soundManager == null)
       BackgroundSoundManager.soundManager = (BackgroundSoundManager) Object.FindObjectOfType(typeof (BackgroundSoundManager));
     return BackgroundSoundManager.soundManager;
   }
@@ -61,7 +60,7 @@ public class BackgroundSoundManager : MonoBehaviour
   /// <summary>
   /// Keeps the music playing across scene loads.
   /// </summary>
-  private void Awake() => Object.DontDestroyOnLoad((Object) this.gameObject);
+  private void Awake() => Object.DontDestroyOnLoad(this.gameObject);
 
   private void Start() => this.time = Time.realtimeSinceStartup;
 
@@ -72,23 +71,23 @@ public class BackgroundSoundManager : MonoBehaviour
       this.timer -= Time.deltaTime;
       // Progress runs from 0 to 1 over fadeTime. The first half fades the current clip out and the
       // second half fades the new clip in.
-      float num = Mathf.Clamp01(1f - this.timer / this.fadeTime);
-      if ((double) num < 0.5)
-        this.audioSource.volume = Mathf.Lerp(this.volume, 0.0f, num / 0.5f);
+      float progress = Mathf.Clamp01(1f - this.timer / this.fadeTime);
+      if (progress < 0.5f)
+        this.audioSource.volume = Mathf.Lerp(this.volume, 0.0f, progress / 0.5f);
       else
       {
         // The swap happens once, at the midpoint. The new clip's volume becomes the target for the
         // fade-in and for later fade-outs.
-        if ((Object) this.audioSource.clip != (Object) this.nextClip)
+        if (this.audioSource.clip != this.nextClip)
         {
           this.volume = this.nextClipVolume;
           this.audioSource.clip = this.nextClip;
           this.audioSource.Play();
         }
-        this.audioSource.volume = Mathf.Lerp(0.0f, this.volume, (float) (((double) num - 0.5) * 2.0));
+        this.audioSource.volume = Mathf.Lerp(0.0f, this.volume, (progress - 0.5f) * 2f);
       }
       // Clamp01 makes progress exactly 1 once the timer passes zero, so this check ends the fade.
-      if ((double) num != 1.0)
+      if (progress != 1f)
         return;
       this.state = BackgroundSoundManager.State.Playing;
     }
@@ -98,7 +97,7 @@ public class BackgroundSoundManager : MonoBehaviour
       // A fade-out takes half of fadeTime.
       float t = Mathf.Clamp01(1f - this.timer / (this.fadeTime / 2f));
       this.audioSource.volume = Mathf.Lerp(this.volume, 0.0f, t);
-      if ((double) t != 1.0)
+      if (t != 1f)
         return;
       this.state = BackgroundSoundManager.State.None;
       this.audioSource.Stop();
@@ -119,7 +118,7 @@ public class BackgroundSoundManager : MonoBehaviour
     this.time = Time.realtimeSinceStartup;
   }
 
-  public void Play(AudioClip clip, bool loop, bool shuffle, float volume = 0.5f)
+  public void Play(AudioClip clip, bool loop, bool shuffle, float volume = BackgroundSoundManager.DEFAULT_VOLUME)
   {
     this.nextClip = clip;
     this.nextClipVolume = volume;
@@ -149,7 +148,7 @@ public class BackgroundSoundManager : MonoBehaviour
   public static void PlayMenuTheme()
   {
     BackgroundSoundManager soundManager = BackgroundSoundManager.Find();
-    if (!((Object) soundManager != (Object) null))
+    if (soundManager == null)
       return;
     soundManager.Play(soundManager.menuThemeClip, true, false);
   }
@@ -157,16 +156,16 @@ public class BackgroundSoundManager : MonoBehaviour
   public static void PlayBattleTheme()
   {
     BackgroundSoundManager soundManager = BackgroundSoundManager.Find();
-    if (!((Object) soundManager != (Object) null))
+    if (soundManager == null)
       return;
     // Battle music is quieter, 0.25 against the default 0.5.
-    soundManager.Play(soundManager.battleThemeClip, true, false, 0.25f);
+    soundManager.Play(soundManager.battleThemeClip, true, false, BackgroundSoundManager.BATTLE_VOLUME);
   }
 
   public static void PlayWorldTheme()
   {
     BackgroundSoundManager soundManager = BackgroundSoundManager.Find();
-    if (!((Object) soundManager != (Object) null))
+    if (soundManager == null)
       return;
     soundManager.Play(soundManager.randomClip, false, true);
   }
@@ -174,7 +173,7 @@ public class BackgroundSoundManager : MonoBehaviour
   public static void StopTheme()
   {
     BackgroundSoundManager soundManager = BackgroundSoundManager.Find();
-    if (!((Object) soundManager != (Object) null))
+    if (soundManager == null)
       return;
     soundManager.Stop();
   }
