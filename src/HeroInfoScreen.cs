@@ -202,18 +202,18 @@ public class HeroInfoScreen : ScreenController
 			}
 			else
 			{
-				creatureInfo.SetCreature(null as Creature);
+				creatureInfo.SetCreature(null);
 			}
 		}
 
 		//	BALANCE INFO //
 		var salary = scenario.GetWeekSalary(player.rank) + player.bonus;
-		var castle = scenario.GetWeekCastleTax(player.castles);
+		var castleTax = scenario.GetWeekCastleTax(player.castles);
 
 		salaryLabel.text = salary.ToString();
-		castleLabel.text = castle.ToString();
+		castleLabel.text = castleTax.ToString();
 		armyLabel.text = (-armyFee).ToString();
-		profitLabel.text = (salary + castle - armyFee).ToString();
+		profitLabel.text = (salary + castleTax - armyFee).ToString();
 		expLabel.text = string.Format(EXP_FORMAT, player.rank + 1, player.exp, player.nextExpRank);
 
 		//	ARTIFACTS INFO //
