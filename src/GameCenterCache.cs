@@ -48,9 +48,9 @@ public class GameCenterCache
 		// Appends without checking for duplicates, so adding the same achievement twice stores its
 		// name twice.
 		if (PlayerPrefs.HasKey (ACHIEVEMENTS)) {
-			List<string> _new = new List<string>(PlayerPrefsX.GetStringArray(ACHIEVEMENTS));
-			_new.Add(achievement.name);
-			PlayerPrefsX.SetStringArray(ACHIEVEMENTS, _new.ToArray());
+			List<string> names = new List<string>(PlayerPrefsX.GetStringArray(ACHIEVEMENTS));
+			names.Add(achievement.name);
+			PlayerPrefsX.SetStringArray(ACHIEVEMENTS, names.ToArray());
 		}else{
 			PlayerPrefsX.SetStringArray(ACHIEVEMENTS, new string[]{achievement.name});
 		}
@@ -58,9 +58,9 @@ public class GameCenterCache
 
 	public static void AddLeaderboard(Leaderboard leaderboard){
 		if (PlayerPrefs.HasKey (LEADERBOARDS)) {
-			List<string> _new = new List<string>(PlayerPrefsX.GetStringArray(LEADERBOARDS));
-			_new.Add(leaderboard.name);
-			PlayerPrefsX.SetStringArray(LEADERBOARDS, _new.ToArray());
+			List<string> names = new List<string>(PlayerPrefsX.GetStringArray(LEADERBOARDS));
+			names.Add(leaderboard.name);
+			PlayerPrefsX.SetStringArray(LEADERBOARDS, names.ToArray());
 		}else{
 			PlayerPrefsX.SetStringArray(LEADERBOARDS, new string[]{leaderboard.name});
 		}
