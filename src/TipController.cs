@@ -5,7 +5,6 @@
 using System;
 using UnityEngine;
 
-#nullable disable
 public class TipController : MonoBehaviour
 {
   public event Action<TipController> onEnded;

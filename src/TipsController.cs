@@ -5,15 +5,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-#nullable disable
 public class TipsController : MonoBehaviour
 {
   public List<TipController> tips;
   public string id = "world";
 
-  private string STATE => string.Format("tips.{0}.state", (object) this.id);
+  private string STATE => string.Format("tips.{0}.state", this.id);
 
-  private string DONE => string.Format("tips.{0}.done", (object) this.id);
+  private string DONE => string.Format("tips.{0}.done", this.id);
 
   public int state
   {
@@ -36,7 +35,7 @@ public class TipsController : MonoBehaviour
       // Every step is initialised, not only the current one, so steps such as SpyglassTip can hide
       // their controls up front.
       this.tips[index].Init();
-      this.tips[index].onEnded += new System.Action<TipController>(this.OnEnded);
+      this.tips[index].onEnded += this.OnEnded;
     }
     this.tips[this.state].Activate();
   }
