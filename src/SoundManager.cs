@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 
-#nullable disable
 public class SoundManager : MonoBehaviour
 {
   public AudioSource[] audioSources;
@@ -15,7 +14,7 @@ public class SoundManager : MonoBehaviour
 
   public static SoundManager Find()
   {
-    if ((Object) SoundManager.soundManager == (Object) null)
+    if (SoundManager.soundManager == null)
       SoundManager.soundManager = (SoundManager) Object.FindObjectOfType(typeof (SoundManager));
     return SoundManager.soundManager;
   }
@@ -36,7 +35,7 @@ public class SoundManager : MonoBehaviour
   public static void PlayClip(SoundManager.Clip clip)
   {
     SoundManager soundManager = SoundManager.Find();
-    if ((Object) soundManager == (Object) null)
+    if (soundManager == null)
       return;
     soundManager.Play(clip);
   }
