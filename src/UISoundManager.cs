@@ -7,7 +7,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-#nullable disable
 public class UISoundManager : MonoBehaviour
 {
   public AudioSource[] audioSources;
@@ -31,40 +30,39 @@ public class UISoundManager : MonoBehaviour
   private void Start()
   {
     for (int i = 0; i < this.buyButtons.Length; ++i)
-      this.buyButtons[i].onFocused += (System.Action<UIButton>) (a => this.Play(this.buyButtonClickClip));
+      this.buyButtons[i].onFocused += a => this.Play(this.buyButtonClickClip);
     for (int i = 0; i < this.buttons.Length; ++i)
-      this.buttons[i].onFocused += (System.Action<UIButton>) (a => this.Play(this.buttonClickClip));
+      this.buttons[i].onFocused += a => this.Play(this.buttonClickClip);
     for (int i = 0; i < this.dialogs.Length; ++i)
     {
-      this.dialogs[i].onShowed += (System.Action<Dialog>) (a => this.Play(this.dialogOpenClip));
-      this.dialogs[i].onClosed += (System.Action<Dialog>) (a => this.Play(this.dialogCloseClip));
+      this.dialogs[i].onShowed += a => this.Play(this.dialogOpenClip);
+      this.dialogs[i].onClosed += a => this.Play(this.dialogCloseClip);
     }
     // These dialogs get only the close sound, not the open sound.
     for (int i = 0; i < this.closeDialogs.Length; ++i)
     {
-      Dialog closeDialog = this.closeDialogs[i];
-      closeDialog.onClosed += (System.Action<Dialog>) (a => this.Play(this.dialogCloseClip));
+      this.closeDialogs[i].onClosed += a => this.Play(this.dialogCloseClip);
     }
     for (int i = 0; i < this.sliders.Length; ++i)
-      this.sliders[i].onValueUpdated += (System.Action<UISlider, int, bool>) ((slider, value, animated) =>
+      this.sliders[i].onValueUpdated += (slider, value, animated) =>
       {
         // Only animated changes make a sound. They use single mode, so a slide sound that is
         // already running is not doubled.
         if (!animated)
           return;
         this.Play(this.slideSoundClip, true);
-      });
+      };
     for (int i = 0; i < this.tabButtons.Length; ++i)
-      this.tabButtons[i].onClicked += (System.Action<UITabButton>) (a => this.Play(this.buttonClickClip));
+      this.tabButtons[i].onClicked += a => this.Play(this.buttonClickClip);
     for (int i = 0; i < this.screens.Length; ++i)
     {
-      this.screens[i].onShowed += (System.Action<ScreenController>) (a => this.Play(this.dialogOpenClip));
-      this.screens[i].onClosed += (System.Action<ScreenController>) (a => this.Play(this.dialogCloseClip));
+      this.screens[i].onShowed += a => this.Play(this.dialogOpenClip);
+      this.screens[i].onClosed += a => this.Play(this.dialogCloseClip);
     }
     for (int i = 0; i < this.sortBars.Length; ++i)
     {
-      this.sortBars[i].onElementTouch += (System.Action<UISortBar, UIInteractiveSlot>) ((a, b) => this.Play(this.buttonClickClip));
-      this.sortBars[i].onElementReplaced += (System.Action<UISortBar, int, int>) ((a, b, c) => this.Play(this.swishSoundClip));
+      this.sortBars[i].onElementTouch += (a, b) => this.Play(this.buttonClickClip);
+      this.sortBars[i].onElementReplaced += (a, b, c) => this.Play(this.swishSoundClip);
     }
   }
 
@@ -77,7 +75,7 @@ public class UISoundManager : MonoBehaviour
       for (int index = 0; index < this.audioSources.Length; ++index)
       {
         AudioSource audioSource = this.audioSources[index];
-        if (audioSource.isPlaying && (Object) audioSource.clip == (Object) clip)
+        if (audioSource.isPlaying && audioSource.clip == clip)
           return;
       }
       this.Play(clip);
