@@ -3,7 +3,6 @@
  */
 using UnityEngine;
 
-#nullable disable
 public class UIIndicatorAnimation : MonoBehaviour
 {
   public UIIndicator indicator;
@@ -17,7 +16,7 @@ public class UIIndicatorAnimation : MonoBehaviour
   {
     // The timer grows by a fixed 1/30 s per frame, not by real time. With the 0.25 delay, the
     // state changes every 8th frame.
-    if (!this.indicator.show || (double) (this.timer += this.deltaTime) <= (double) this.animationDelay)
+    if (!this.indicator.show || (this.timer += this.deltaTime) <= this.animationDelay)
       return;
     this.timer = 0.0f;
     this.indicator.SetState(this.state++ % this.stateCount);
