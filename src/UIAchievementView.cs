@@ -2,7 +2,6 @@
  * Fills an achievement entry with its title and text and sets the icon state to 1 when complete,
  * otherwise 0.
  */
-#nullable disable
 public class UIAchievementView : UIContainer
 {
   public UIText titleLabel;

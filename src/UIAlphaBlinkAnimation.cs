@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 
-#nullable disable
 public class UIAlphaBlinkAnimation : AObject
 {
   public UIView view;

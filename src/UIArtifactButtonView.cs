@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 
-#nullable disable
 public class UIArtifactButtonView : UIButtonView
 {
   public UIView disable;

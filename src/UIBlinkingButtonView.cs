@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 
-#nullable disable
 public class UIBlinkingButtonView : UIButtonView
 {
   public UIElement normal;
