@@ -56,8 +56,8 @@ public class UIInteractiveSlot : UIContainer
 		{
 			if(location != position)
 			{
-				var elapsedTime =  Vector3.Distance(position, location) / animationSpeed;
-				position = Vector3.Lerp(position, location, Time.deltaTime/elapsedTime);
+				var timeLeft =  Vector3.Distance(position, location) / animationSpeed;
+				position = Vector3.Lerp(position, location, Time.deltaTime/timeLeft);
 			}
 		}
 	}

@@ -52,8 +52,8 @@ public class UISlider : UIContainer, UIEventListener
 				// The lerp fraction is frame time divided by the time left at animationSpeed units
 				// per second, so the knob moves at about that speed and Lerp's clamp snaps it onto
 				// the target on the last frame.
-				var elapsedTime =  Vector3.Distance(slider.localPosition, sliderPosition) / animationSpeed;
-				slider.localPosition = Vector3.Lerp(slider.localPosition, sliderPosition, Time.deltaTime/elapsedTime);
+				var timeLeft =  Vector3.Distance(slider.localPosition, sliderPosition) / animationSpeed;
+				slider.localPosition = Vector3.Lerp(slider.localPosition, sliderPosition, Time.deltaTime/timeLeft);
 			}
 		}
 	}
@@ -114,19 +114,19 @@ public class UISlider : UIContainer, UIEventListener
 
 	public bool SetEvent(UITouch touch)
 	{
-		Vector3 direction = Vector3.zero;
+		Vector3 localPoint = Vector3.zero;
 		switch(touch.phase)
 		{
 		case TouchPhase.Began:
-			direction = uiTransform.InverseTransformPoint(touch.ray.origin);
+			localPoint = uiTransform.InverseTransformPoint(touch.ray.origin);
 			// The local x is shifted by half the length and divided by the step. With length 200
 			// and range 0..10, x = -40 gives (−40 + 100) / 20 = 3.
-			SetValue(Mathf.RoundToInt((direction.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 1)))+minValue);
+			SetValue(Mathf.RoundToInt((localPoint.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 1)))+minValue);
 			break;
 		case TouchPhase.Moved:
 		case TouchPhase.Stationary:
-			direction = uiTransform.InverseTransformPoint(touch.ray.origin);
-			SetValue(Mathf.RoundToInt((direction.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 1)))+minValue);
+			localPoint = uiTransform.InverseTransformPoint(touch.ray.origin);
+			SetValue(Mathf.RoundToInt((localPoint.x+(Vector3.right * length/2).x) / (length / Mathf.Max(maxValue-minValue, 1)))+minValue);
 			break;
 		case TouchPhase.Ended:
 		case TouchPhase.Canceled:
