@@ -27,7 +27,7 @@ public class ScrollManager : WorldBuilderListener
 
 	public override void OnMapLoaded(WorldBuilder worldBuilder)
 	{
-		List<Chest> collection = new List<Chest>(InteractiveElement.FindAll<Chest>());
+		List<Chest> chests = new List<Chest>(InteractiveElement.FindAll<Chest>());
 
 		if (PlayerPrefs.HasKey(SCROLLS_MAP))
 		{
@@ -44,12 +44,12 @@ public class ScrollManager : WorldBuilderListener
 						continue;
 					}
 					
-					for (int j = 0; j < collection.Count; j++)
+					for (int j = 0; j < chests.Count; j++)
 					{
-						if (collection[j].id == key)
+						if (chests[j].id == key)
 						{
-							collection[j].scroll = scrolls[index];
-							collection.RemoveAt(j);
+							chests[j].scroll = scrolls[index];
+							chests.RemoveAt(j);
 
 							break;
 						}
@@ -67,12 +67,12 @@ public class ScrollManager : WorldBuilderListener
 
 				for (int n = 0; n < scrollCount; n++)
 				{
-					if (collection.Count > 0)
+					if (chests.Count > 0)
 					{
-						Chest chest = collection[Random.Range(0, collection.Count)];
+						Chest chest = chests[Random.Range(0, chests.Count)];
 
 						chest.scroll = scroll;
-						collection.Remove(chest);
+						chests.Remove(chest);
 
 						map[index * scrollCount + n] = chest.id;
 					}
