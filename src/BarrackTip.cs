@@ -4,7 +4,6 @@
  */
 using System.Collections.Generic;
 
-#nullable disable
 public class BarrackTip : TipController
 {
   public Barrack[] barracks;
@@ -17,7 +16,7 @@ public class BarrackTip : TipController
     for (int index = 0; index < this.barracks.Length; ++index)
     {
       Barrack barrack = this.barracks[index];
-      barrack.onAct += new System.Action<InteractiveElement>(this.OnAct);
+      barrack.onAct += this.OnAct;
       // Arrows are added in barrack order, so arrows[index] belongs to barracks[index] when they
       // are removed.
       this.arrows.Add(this.arrow.Instantiate(barrack.position, UnityEngine.Quaternion.identity));
@@ -31,7 +30,7 @@ public class BarrackTip : TipController
     for (int index = 0; index < this.barracks.Length; ++index)
     {
       Barrack barrack = this.barracks[index];
-      barrack.onAct -= new System.Action<InteractiveElement>(this.OnAct);
+      barrack.onAct -= this.OnAct;
       // Any barrack's use ends the step for all of them.
       this.arrows[index].Remove();
     }
