@@ -33,12 +33,12 @@ public class GrailScenario : WorldScenario
     this.days = this.difficulty[Player.difficulty];
     this.hud = UIController.Find<HUD>();
     this.worldTime = WorldTime.Find();
-    this.worldTime.onNextDay += new Action<WorldTime>(this.OnNextDay);
+    this.worldTime.onNextDay += this.OnNextDay;
     // hud and worldTime must be set before this direct call because it writes to the HUD; it fills
     // the countdown before the first day change.
     this.OnNextDay(this.worldTime);
-    this.player.onGrailMapOpened += new Action<Player>(this.OnGrailMapOpened);
-    this.grail.onGrailTaken += new Action<Grail>(this.OnGrailTaken);
+    this.player.onGrailMapOpened += this.OnGrailMapOpened;
+    this.grail.onGrailTaken += this.OnGrailTaken;
     this.StartScenario();
   }
 
@@ -56,7 +56,7 @@ public class GrailScenario : WorldScenario
     this.finished = true;
     // Records the number of days used, taken from worldTime.
     Highscores.AddHighscore(player.rank, player.score, this.worldTime.days);
-    this.hud.finalDialog.onClosed += new Action<Dialog>(this.OnDialogClosed);
+    this.hud.finalDialog.onClosed += this.OnDialogClosed;
     this.hud.finalDialog.Show(true, this.player.score);
     SoundManager.PlayClip(SoundManager.Clip.Victory);
     base.Complete();
@@ -65,7 +65,7 @@ public class GrailScenario : WorldScenario
   public override void Fail()
   {
     this.finished = true;
-    this.hud.finalDialog.onClosed += new Action<Dialog>(this.OnDialogClosed);
+    this.hud.finalDialog.onClosed += this.OnDialogClosed;
     this.hud.finalDialog.Show(false, this.player.score);
     SoundManager.PlayClip(SoundManager.Clip.Defeat);
     base.Fail();
@@ -74,10 +74,10 @@ public class GrailScenario : WorldScenario
   private void OnNextDay(WorldTime worldTime)
   {
     // Days left: a 600-day limit on day 598 gives 2, and at 0 or below the quest fails.
-    int num = this.days - worldTime.days;
-    this.hud.playerStatusBar.days = num;
+    int daysLeft = this.days - worldTime.days;
+    this.hud.playerStatusBar.days = daysLeft;
     this.hud.playerStatusBar.day = worldTime.day;
-    if (num > 0)
+    if (daysLeft > 0)
       return;
     this.Fail();
   }
@@ -85,7 +85,7 @@ public class GrailScenario : WorldScenario
   private void OnDialogClosed(Dialog dialog)
   {
     // Removes itself so the dialog does not keep this handler for a later showing.
-    dialog.onClosed -= new Action<Dialog>(this.OnDialogClosed);
+    dialog.onClosed -= this.OnDialogClosed;
     this.player.Quit();
   }
 }
