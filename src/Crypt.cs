@@ -36,7 +36,7 @@ public class Crypt : Fortress {
 				Enemy.Type.Crypt, 
 				ARMY, 
 				magicPower,
-				7);
+				(int) Setting.Crypt);
 		}
 	}
 
