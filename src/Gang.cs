@@ -105,10 +105,10 @@ public class Gang : InteractiveElement {
       location = world.GetPosition(World.Location.Parse(PlayerPrefs.GetString(key)));
     }
 
-    Gang enemy = (Gang)Instantiate(this, location, rotation);
-    enemy.id = id;
+    Gang clone = (Gang)Instantiate(this, location, rotation);
+    clone.id = id;
 
-		return enemy;
+		return clone;
 	}
 
   private static Gang[] gangs;
@@ -163,7 +163,7 @@ public class Gang : InteractiveElement {
   /// Pirates engage only a hero on a ship, and gangs only a hero on land, both within melee range
   /// 2.4.
   /// </summary>
-  private void OnTurnEnded(WorldTime obj) {
+  private void OnTurnEnded(WorldTime worldTime) {
 
     if (state == State.Attacked) {
       return;
@@ -259,13 +259,13 @@ public class Gang : InteractiveElement {
     } else {
       if (join) {
         
-        float heroPower = army.GetPower();
+        float gangPower = army.GetPower();
         float playerPower = player.army.GetPower();
 
         // Desertion chance is 1 - 4 * gangPower / playerPower, clamped to 0..1. For example, gang
         // power 100 against player power 800 gives 0.5. A player no more than four times stronger
         // never gets a deserter, and a failed roll starts the battle.
-        if (Random.value < Mathf.Clamp01(1f - JOIN_RATE * heroPower / playerPower)) {
+        if (Random.value < Mathf.Clamp01(1f - JOIN_RATE * gangPower / playerPower)) {
 
           List<Army.Troop> troops = army.GetActiveTroops();
           // Tries active troops in random order and keeps the first troop type the player's army
@@ -313,8 +313,8 @@ public class Gang : InteractiveElement {
     if (PlayerPrefs.HasKey(ARMY)) {
       army = new Army(PlayerPrefs.GetString(ARMY));
     } else {
-      ArmyGenerator reader = ArmyGenerator.Find();
-      army = reader.Generate(level, leadership);
+      ArmyGenerator generator = ArmyGenerator.Find();
+      army = generator.Generate(level, leadership);
 
       PlayerPrefs.SetString(ARMY, army.Pack());
     }
