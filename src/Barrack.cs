@@ -114,9 +114,9 @@ public class Barrack : InteractiveElement {
 
 	new public Barrack Instantiate (string id, Vector3 position, Quaternion rotation, Transform parent)
 	{
-		Barrack obj = (Barrack) Instantiate(this, position, rotation);
-		obj.id = id;
-		obj.parent = parent;
-		return obj;
+		Barrack clone = (Barrack) Instantiate(this, position, rotation);
+		clone.id = id;
+		clone.parent = parent;
+		return clone;
 	}
 }

@@ -23,10 +23,10 @@ public class GangSpawner : AObject{
 	}
 
 	public static int GetReward(string id){
-		GangSpawner[] array = (GangSpawner[]) FindObjectsOfType(typeof(GangSpawner));
-		for(int i = 0; i < array.Length; i++){
-			if(array[i].id == id){
-				return array[i].reward;
+		GangSpawner[] spawners = (GangSpawner[]) FindObjectsOfType(typeof(GangSpawner));
+		for(int i = 0; i < spawners.Length; i++){
+			if(spawners[i].id == id){
+				return spawners[i].reward;
 			}
 		}
 		return 0;

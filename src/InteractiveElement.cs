@@ -58,10 +58,10 @@ public class InteractiveElement : AObject {
 	}
 
 	public static T Find<T>(string id) where T : InteractiveElement{
-		T[] array = (T[]) FindObjectsOfType(typeof(T));
-		for(int i = 0; i < array.Length; i++){
-			if(array[i].id == id){
-				return array[i];
+		T[] elements = (T[]) FindObjectsOfType(typeof(T));
+		for(int i = 0; i < elements.Length; i++){
+			if(elements[i].id == id){
+				return elements[i];
 			}
 		}
 		return null;

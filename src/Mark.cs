@@ -11,10 +11,10 @@ public class Mark : AObject
 		GameObject clone = SceneResources.Pop(gameObject, position, rotation);
 
 		clone.SetActiveRecursively(true);
-		Mark obj = clone.GetComponent<Mark>();
-		obj.uiElement.parent = root;
+		Mark mark = clone.GetComponent<Mark>();
+		mark.uiElement.parent = root;
 
-		return obj;
+		return mark;
 	}
 
 	public void Remove()
