@@ -2,7 +2,6 @@
  * Tutorial step that shows its HUD tip and ends when a path is first set for a hero; the handler
  * removes itself so Complete runs once.
  */
-#nullable disable
 public class PathTip : TipController
 {
   private HUD hud;
@@ -10,14 +9,14 @@ public class PathTip : TipController
   public override void Activate()
   {
     HeroController heroController = HeroController.Find();
-    heroController.onSetPath += new System.Action<HeroController, Hero>(this.OnSetPath);
+    heroController.onSetPath += this.OnSetPath;
     this.hud = UIController.Find<HUD>();
     this.hud.tips.SetState(1);
   }
 
   private void OnSetPath(HeroController heroController, Hero hero)
   {
-    heroController.onSetPath -= new System.Action<HeroController, Hero>(this.OnSetPath);
+    heroController.onSetPath -= this.OnSetPath;
     this.hud.tips.SetState(0);
     this.Complete();
   }

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 
-#nullable disable
 public class Pointer : Effect
 {
   public Transform arrow;

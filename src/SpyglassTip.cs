@@ -2,7 +2,6 @@
  * Tutorial step for the info button. Init hides the button. Activation shows it blinking with a
  * tip until the first click, which stops the blink and ends the step.
  */
-#nullable disable
 public class SpyglassTip : TipController
 {
   private HUD hud;
@@ -15,7 +14,7 @@ public class SpyglassTip : TipController
 
   public override void Activate()
   {
-    this.hud.infoButton.onClicked += new System.Action<UIButton>(this.OnInfoButtonClicked);
+    this.hud.infoButton.onClicked += this.OnInfoButtonClicked;
     this.hud.infoButton.gameObject.SetActiveRecursively(true);
     this.hud.infoButton.view.Blink(true);
     this.hud.tips.SetState(4);
@@ -23,7 +22,7 @@ public class SpyglassTip : TipController
 
   private void OnInfoButtonClicked(UIButton button)
   {
-    button.onClicked -= new System.Action<UIButton>(this.OnInfoButtonClicked);
+    button.onClicked -= this.OnInfoButtonClicked;
     button.view.Blink(false);
     this.hud.tips.SetState(0);
     this.Complete();
