@@ -30,7 +30,7 @@ public class WorldScenario : MonoBehaviour
   /// </summary>
   private static string FINISHED
   {
-    get => string.Format("player.{0}.scenario.finished", (object) Player.id);
+    get => string.Format("player.{0}.scenario.finished", Player.id);
   }
 
   public bool finished
@@ -43,7 +43,7 @@ public class WorldScenario : MonoBehaviour
   {
     get
     {
-      if ((UnityEngine.Object) this.playerReference == (UnityEngine.Object) null)
+      if (this.playerReference == null)
         this.playerReference = Player.Find();
       return this.playerReference;
     }
@@ -51,7 +51,7 @@ public class WorldScenario : MonoBehaviour
 
   public static WorldScenario Find()
   {
-    if ((UnityEngine.Object) WorldScenario.scenarioReference == (UnityEngine.Object) null)
+    if (WorldScenario.scenarioReference == null)
       WorldScenario.scenarioReference = (WorldScenario) UnityEngine.Object.FindObjectOfType(typeof (WorldScenario));
     return WorldScenario.scenarioReference;
   }
@@ -61,12 +61,12 @@ public class WorldScenario : MonoBehaviour
   /// </summary>
   public static T Find<T>() where T : WorldScenario
   {
-    if ((UnityEngine.Object) WorldScenario.scenarioReference == (UnityEngine.Object) null)
+    if (WorldScenario.scenarioReference == null)
       WorldScenario.scenarioReference = (WorldScenario) UnityEngine.Object.FindObjectOfType(typeof (WorldScenario));
     return WorldScenario.scenarioReference as T;
   }
 
-  public static string GetMapName(int id) => string.Format("Map{0}", (object) id);
+  public static string GetMapName(int id) => string.Format(WorldScenario.MAP_FORMAT, id);
 
   /// <summary>
   /// Base pay plus a bonus per rank: with the defaults, rank 3 gives 100 + 3 × 50 = 250.
@@ -80,7 +80,7 @@ public class WorldScenario : MonoBehaviour
 
   public static bool IsScenarioFinished(int playerID)
   {
-    return PlayerPrefs.GetInt(string.Format("player.{0}.scenario.finished", (object) playerID)) > 0;
+    return PlayerPrefs.GetInt(string.Format("player.{0}.scenario.finished", playerID)) > 0;
   }
 
   public virtual void StartScenario()
