@@ -65,20 +65,20 @@ public class WorldTime : MonoBehaviour
 
         if (onNextTurn != null) onNextTurn(this);
 
-        int turnsTotal = turn / TURN_PER_DAY;
+        int daysTotal = turn / TURN_PER_DAY;
 
-        if (turnsTotal > days)
+        if (daysTotal > days)
         {
-            days = turnsTotal;
+            days = daysTotal;
 
             if (onNextDay != null) onNextDay(this);
         }
 
-        int dayTotal = days / DAYS_PER_WEEK;
+        int weeksTotal = days / DAYS_PER_WEEK;
 
-        if (dayTotal != weeks)
+        if (weeksTotal != weeks)
         {
-            weeks = dayTotal;
+            weeks = weeksTotal;
 
             if (onNextWeek != null) onNextWeek(this);
         }
