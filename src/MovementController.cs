@@ -9,7 +9,7 @@ public class MovementController : MonoBehaviour
 
 	public World world;
 
-	private Dictionary<Movement, MovementPath> resources = new Dictionary<Movement, MovementPath>();
+	private Dictionary<Movement, MovementPath> paths = new Dictionary<Movement, MovementPath>();
 
 	public static MovementController Find()
 	{
@@ -142,14 +142,14 @@ public class MovementController : MonoBehaviour
 
 	private MovementPath GetPath(Movement movement)
 	{
-		if (resources.ContainsKey(movement))
+		if (paths.ContainsKey(movement))
 		{
-			return resources[movement];
+			return paths[movement];
 		}
 		else
 		{
 			MovementPath path = new MovementPath(movement);
-			resources.Add(movement, path);
+			paths.Add(movement, path);
 
 			return path;
 		}
