@@ -47,8 +47,8 @@ public class World : AObject
 
         public static Location Parse(string data)
         {
-            string[] array = data.Split(SEPARATOR);
-            return array.Length == 2 ? new Location(int.Parse(array[0]), int.Parse(array[1])) : new Location(0, 0);
+            string[] parts = data.Split(SEPARATOR);
+            return parts.Length == 2 ? new Location(int.Parse(parts[0]), int.Parse(parts[1])) : new Location(0, 0);
         }
 
         public bool Equals(Location value)

@@ -49,10 +49,10 @@ public class WorldBlock : AObject
 
     public WorldBlock Instantiate(Vector3 position, Quaternion rotation, Transform parent = null)
     {
-        WorldBlock templace = (WorldBlock)Instantiate(this, position, rotation);
-        templace.parent = parent;
-        templace.name = name;
-        return templace;
+        WorldBlock clone = (WorldBlock)Instantiate(this, position, rotation);
+        clone.parent = parent;
+        clone.name = name;
+        return clone;
     }
 
     public void Init(int x, int y)

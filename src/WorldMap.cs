@@ -50,11 +50,11 @@ public class WorldMap : AObject
         }
     }
 
-    private void OnVisionUpdated(FogOfWar fogOfWar, List<int> list)
+    private void OnVisionUpdated(FogOfWar fogOfWar, List<int> updates)
     {
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < updates.Count; i++)
         {
-            int index = list[i];
+            int index = updates[i];
 
             RenderBlock(index);
 
