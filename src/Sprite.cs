@@ -110,10 +110,10 @@ public class Sprite : AObject
     {
         return new Vector2[]
         {
-            new Vector2((float)(offset % 2) * 0.5f, (float)(offset / 2) * 0.5f),
-            new Vector2((float)(offset % 2) * 0.5f, (float)(offset / 2) * 0.5f + 0.5f),
-            new Vector2((float)(offset % 2) * 0.5f + 0.5f, (float)(offset / 2) * 0.5f + 0.5f),
-            new Vector2((float)(offset % 2) * 0.5f + 0.5f, (float)(offset / 2) * 0.5f)
+            new Vector2((offset % 2) * 0.5f, (offset / 2) * 0.5f),
+            new Vector2((offset % 2) * 0.5f, (offset / 2) * 0.5f + 0.5f),
+            new Vector2((offset % 2) * 0.5f + 0.5f, (offset / 2) * 0.5f + 0.5f),
+            new Vector2((offset % 2) * 0.5f + 0.5f, (offset / 2) * 0.5f)
         };
     }
 
