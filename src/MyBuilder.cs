@@ -334,9 +334,9 @@ public class Tile : AObject {
 	}
 	
 	void OnDrawGizmos() {
-		Vector3 size = new Vector3(cols * 2f + 1f, 0, rows * 1.732051f + 0.5773503f);
+		Vector3 size = new Vector3(cols * 2f + 1f, 0, rows * World.Z_OFFSET + 0.5773503f);
 		Gizmos.color = Color.blue;
-		Gizmos.DrawWireCube(position + size / 2 + Vector3.left * 2 + Vector3.back * 1.732051f * 2f / 3f, size);
+		Gizmos.DrawWireCube(position + size / 2 + Vector3.left * 2 + Vector3.back * World.Z_OFFSET * 2f / 3f, size);
 	}
 
 	[ContextMenu("Fix barracks id")]
@@ -500,8 +500,7 @@ public class TileBuilder : WorldMapProvider {
 				InitTile(prefab, xOffset + col * prefab.cols, yOffset + row * prefab.rows, map, Mathf.Max(col, row));
 			}
 		} else {
-			int index = Random.Range(0, SCHEME_COUNT);
-			int[] scheme = GetScheme(index);
+			int[] scheme = GetScheme(Random.Range(0, SCHEME_COUNT));
 			int[] result = new int[scheme.Length];
 			
 			for (int i = 0; i < scheme.Length; i++) {
