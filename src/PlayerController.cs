@@ -340,9 +340,7 @@ public class PlayerController : MonoBehaviour {
                     // the loop.
                     var bankrupt = new List<Army.Troop>(player.army.troops);
 
-                    var compare = new Army.Troop.FeeComparer();
-                    
-                    bankrupt.Sort(compare);
+                    bankrupt.Sort(new Army.Troop.FeeComparer());
                     
                     while (balance > 0 && bankrupt.Count > 0) {
                         Army.Troop troop = bankrupt[0];
