@@ -15,10 +15,10 @@ public class Turn
   public void Init(Unit unit)
   {
     // Clears the previous owner's back-reference so it no longer points at this turn.
-    if ((UnityEngine.Object) this.owner != (UnityEngine.Object) null)
-      this.owner.turn = (Turn) null;
+    if (this.owner != null)
+      this.owner.turn = null;
     this.owner = unit;
-    if (!((UnityEngine.Object) this.owner != (UnityEngine.Object) null))
+    if (this.owner == null)
       return;
     this.owner.turn = this;
   }
@@ -26,9 +26,9 @@ public class Turn
   public void ReleaseUnit()
   {
     // Only the unit's link is cleared; owner keeps its value.
-    if (!((UnityEngine.Object) this.owner != (UnityEngine.Object) null))
+    if (this.owner == null)
       return;
-    this.owner.turn = (Turn) null;
+    this.owner.turn = null;
   }
 
   public void Finish()
