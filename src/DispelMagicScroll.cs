@@ -16,7 +16,7 @@ public class DispelMagicScroll : MagicScroll
 
 		effect.Instantiate(creature.position, creature.rotation);
 
-		Invoke("Dispel", 0.5f);
+		Invoke("Dispel", DISPEL_DELAY);
 
 		base.Apply(creature, turn, rank, consumable);
 	}

@@ -22,7 +22,7 @@ public class HealMagicScroll : MagicScroll
 
 		effect.Instantiate(creature.position, creature.rotation);
 
-		Invoke("Heal", 0.5f);
+		Invoke("Heal", HEAL_DELAY);
 		
 		base.Apply(creature, turn, rank, consumable);
 	}
