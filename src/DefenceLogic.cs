@@ -105,7 +105,7 @@ public class DefenceLogic : MonoBehaviour {
 		var damage = strike.damage - strike.damage * (strike.damageType == DamageType.Physical ? this.physicResist : this.magicResist);
 		if (strike.attackType == AttackType.Range)
 			damage -= damage * this.rangeResist;
-		damage -= damage * ARMOR_RATIO * (this.armor + (this.defence ? 2 : 0));
+		damage -= damage * ARMOR_RATIO * (this.armor + (this.defence ? DEFENCE_BONUS : 0));
 		return damage;
 	}
 }
