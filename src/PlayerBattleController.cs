@@ -175,13 +175,13 @@ public class PlayerBattleController : FactionController {
 		}
 	}
 
-	private void OnGameObjectTouch(GameObject obj, Vector3 point){
+	private void OnGameObjectTouch(GameObject target, Vector3 point){
 		if(activeCreature != null) focused = true;
 		else return;
 
 		if(command == Command.Info);
 		else if(command == Command.Cast){
-			OnGameObjectMove(obj, point);
+			OnGameObjectMove(target, point);
 		}
 		else if(activeCreature != null){
 			BattleFieldBlock targetedBlock = world.GetBlock<BattleFieldBlock>(point);
@@ -231,7 +231,7 @@ public class PlayerBattleController : FactionController {
 		}
 	}
 
-	private void OnGameObjectMove(GameObject obj, Vector3 point){
+	private void OnGameObjectMove(GameObject target, Vector3 point){
 		if(!focused) return;
 
 		if(command == Command.Info);
@@ -288,7 +288,7 @@ public class PlayerBattleController : FactionController {
 		}
 	}
 
-	private void OnGameObjectSwipe(GameObject obj, GameObject target, Vector3 point){
+	private void OnGameObjectSwipe(GameObject touchedObject, GameObject target, Vector3 point){
 
 		if(focused) focused = false;
 		else return;
@@ -334,7 +334,7 @@ public class PlayerBattleController : FactionController {
 		}
 	}
 
-	private void OnGameObjectTap(GameObject obj, Vector3 point){
+	private void OnGameObjectTap(GameObject target, Vector3 point){
 
 		if(focused) focused = false;
 		else return;
@@ -347,7 +347,7 @@ public class PlayerBattleController : FactionController {
 				if(creature != null){
 					gameCamera.cullingMask &= ~(1 << INFO_LAYER);
 					hud.creatureInfoDialog.onClosed += OnInfoDialogClosed;
-					hud.creatureInfoDialog.Show((Creature)battleFieldBlock.element);
+					hud.creatureInfoDialog.Show(creature);
 				}
 				else{
 					SetInfoMode(false);
@@ -402,7 +402,7 @@ public class PlayerBattleController : FactionController {
 		((CreatureInfoDialog)dialog).Hide();
 	}
 
-	private void OnGameObjectDoubleTap(GameObject obj, Vector3 point){
+	private void OnGameObjectDoubleTap(GameObject target, Vector3 point){
 
 	}
 
@@ -456,7 +456,7 @@ public class PlayerBattleController : FactionController {
 		if(troop != null && troop.count > 0){
 			Quaternion rotation = Quaternion.Euler(defaultRotation);
 			Creature creature = creatureResource.Instantiate(troop.type, block.position, rotation);
-			int morale = Mathf.Clamp(player.army.GetMorale(troop, creature.moraleGroup) + player.morale, 0, 2);
+			int morale = Mathf.Clamp(player.army.GetMorale(troop, creature.moraleGroup) + player.morale, 0, Creature.MAX_MORALE);
 			creature.troopIndex = index;
 			creature.Init(troop.count, faction, rotation, player.attack, player.armor, player.speed, player.initiative, morale);
 			creature.onTurnStarted += OnUnitTurnStarted;
