@@ -57,12 +57,12 @@ public class EnemyBattleController : FactionController
         {
             Quaternion crearureRotation = Quaternion.Euler(defaultRotation);
             Creature creature = creatureResource.Instantiate(troop.type, block.position, crearureRotation);
-            int moraleFaith = army.GetMorale(troop, creature.moraleGroup);
+            int morale = army.GetMorale(troop, creature.moraleGroup);
 
             creature.troopIndex = index;
             creature.onTurnStarted += OnUnitTurnStarted;
             creature.onCountUpdated += OnCreatureCountUpdated;
-            creature.Init(troop.count, faction, crearureRotation, moraleFaith);
+            creature.Init(troop.count, faction, crearureRotation, morale);
 
             return creature;
         }
