@@ -94,9 +94,9 @@ public class BattlefieldWorld : World
             for (int i = 0; i < rows; i++)
             {
                 Vector3 point = GetPoint(j, i);
-                WorldBlock go = (WorldBlock)blockPrefab.Instantiate(point, rotation, goTransform);
-                go.Init(j, i);
-                blocks[j + i * cols] = go;
+                WorldBlock block = blockPrefab.Instantiate(point, rotation, goTransform);
+                block.Init(j, i);
+                blocks[j + i * cols] = block;
             }
         }
     }
