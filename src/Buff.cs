@@ -10,7 +10,7 @@ public class Buff : MonoBehaviour {
 	//functions
 
 	public Buff Instantiate() {
-		GameObject go = SceneResources.Pop ( gameObject, Vector3.zero, Quaternion.identity ) as GameObject;
+		GameObject go = SceneResources.Pop ( gameObject, Vector3.zero, Quaternion.identity );
 		go.gameObject.SetActiveRecursively ( true );
 
 		return go.GetComponent<Buff>();
