@@ -63,8 +63,7 @@ public class MagicBattleController : MonoBehaviour {
     this.magicPower = magicPower;
 
     this.battleController = controller;
-    MagicController magicController = MagicController.Find();
-    this.scrolls = magicController.scrolls;
+    this.scrolls = MagicController.Find().scrolls;
 
     // Subscribing here is what resets castCount each session; without it ready would stay false
     // after the first castPerSession casts.

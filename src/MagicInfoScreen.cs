@@ -51,8 +51,7 @@ public class MagicInfoScreen : ScreenController, UIPageViewDelegate
 	{
 		dialog.onClosed -= OnInfoDialogClosed;
 
-		var infoDialog = (ItemInfoDialog) dialog;
-		infoDialog.Hide();
+		((ItemInfoDialog) dialog).Hide();
 	}
 
 	#endregion
