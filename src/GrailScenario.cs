@@ -4,7 +4,6 @@
  * relic, and taking the relic completes the quest. Both endings mark the scenario finished, show
  * the final dialog, play a sound and raise the base event; closing that dialog quits the player.
  */
-using System;
 using UnityEngine;
 
 public class GrailScenario : WorldScenario

@@ -151,7 +151,7 @@ public class HeroInfoScreen : ScreenController
 		if (count > 0)
 		{
 			var creature = CreatureResource.GetCreatureByIndex(selectedTroop.type);
-			var morale = Mathf.Clamp(player.army.GetMorale(selectedTroop, creature.moraleGroup) + player.morale, 0, 2);
+			var morale = Mathf.Clamp(player.army.GetMorale(selectedTroop, creature.moraleGroup) + player.morale, 0, Creature.MAX_MORALE);
 
 			creatureInfoDialog.Show(
 				creature.icon,
